@@ -14,7 +14,7 @@ public class DamageNum : MonoBehaviour {
 	void Update () {
 	}
 
-	public void SetDamage(int _damage, bool isDF){
+	public void SetDamage(int _damage, bool isDF = false){
 		string strDamage = _damage.ToString ();
 		char[] charDamage = strDamage.ToCharArray ();
 		List<int> digit = new List<int> ();

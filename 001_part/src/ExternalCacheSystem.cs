@@ -22,7 +22,7 @@ public enum CacheType
 	/// live in separate files.
 	/// </summary>
 	CACHE,
-  	SAVE
+  	SAVE, dat
 }
 
 /// <summary>

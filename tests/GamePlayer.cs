@@ -9,7 +9,7 @@ public sealed class GamePlayer : IDisposable
     public string Run(string commands, string scene = null, string lang = null)
     {
         string dll = Path.Combine(AppContext.BaseDirectory, "Game.dll");
-        var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Repo(), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
         foreach (string a in new[] { dll, "--data", Data }) info.ArgumentList.Add(a);
         if (scene != null) { info.ArgumentList.Add("--scene"); info.ArgumentList.Add(scene); }
         if (lang != null) info.Environment["LANG"] = info.Environment["LC_ALL"] = lang;
@@ -41,6 +41,8 @@ public sealed class GamePlayer : IDisposable
         Directory.CreateDirectory(Data);
         File.WriteAllBytes(Path.Combine(Data, "00.dat"), ExternalCacheSystem.EncryptBytes(System.Text.Encoding.UTF8.GetBytes(json)));
     }
+
+    static string Repo([System.Runtime.CompilerServices.CallerFilePath] string file = "") => Path.GetDirectoryName(Path.GetDirectoryName(file));
 
     public void Dispose()
     {

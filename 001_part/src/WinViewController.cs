@@ -337,7 +337,7 @@ public class WinViewController : MonoBehaviour
 					if (levelUpCount > 0) {
 						NextEXPLabel.GetComponent<UILabel> ().text = "" + 0;
 						isLevelUpPanel = true;
-						LevelUpPanel = (GameObject)Instantiate (LevelUpPanel);
+						GameObject LevelUpPanel = (GameObject)Instantiate (this.LevelUpPanel);
 						CustomTransform.setTranslateObject (this.transform.parent.transform.parent.gameObject, LevelUpPanel);
 						LevelUpPanel.GetComponentInChildren<LevelUpViewController> ().Init (this, level, level);
 						

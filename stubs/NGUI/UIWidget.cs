@@ -17,7 +17,7 @@ public class UISprite : UIWidget
 
 public class UILabel : UIWidget
 {
-	string mText = "";
+	[SerializeField] string mText = "";
 	public Color effectColor = Color.black;
 	public string text { get { return mText; } set { if (value != null) mText = value; } }
 	// Printed size in units of the font size: a blank font whose glyphs are half an em wide and whose lines are one em high.

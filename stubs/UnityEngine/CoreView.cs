@@ -65,7 +65,7 @@ namespace UnityEngine
     /// <summary>Reads view files: one object a line, indented two spaces a level, its components, tag and fields.</summary>
     internal static class ViewFile
     {
-        internal static string ScenePath(string level) { return Resolve(Application.dataPath + "/Scenes", level + ".view"); }
+        internal static string ScenePath(string level) { return Resolve(Application.dataPath + "/Scenes", level + ".view") ?? throw new FileNotFoundException("No view file for scene " + level); }
 
         /// <summary>Finds a file under root whose relative path matches ignoring case; null when absent.</summary>
         internal static string Resolve(string root, string relative)
@@ -175,7 +175,7 @@ namespace UnityEngine
         {
             IEnumerable<Component> comps = go.components;
             int dot = field.IndexOf('.');
-            if (dot > 0) { string type = field.Substring(0, dot); comps = comps.Where(c => c.GetType().Name == type); field = field.Substring(dot + 1); }
+            if (dot > 0) { string[] type = field.Substring(0, dot).TrimEnd(']').Split('['); comps = comps.Where(c => c.GetType().Name == type[0]).Skip(type.Length > 1 ? int.Parse(type[1]) : 0); field = field.Substring(dot + 1); }
             foreach (Component c in comps)
             {
                 for (Type t = c.GetType(); t != null; t = t.BaseType)

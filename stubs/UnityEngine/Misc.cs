@@ -9,7 +9,6 @@ namespace UnityEngine
         static void Write(string prefix, object message) =>
             Console.Error.WriteLine(prefix + (message == null ? "Null" : Convert.ToString(message, CultureInfo.InvariantCulture)));
         public static void Log(object message, Object context = null) => Write("", message);
-        public static void LogWarning(object message, Object context = null) => Write("Warning: ", message);
         public static void LogError(object message, Object context = null) => Write("Error: ", message);
     }
 

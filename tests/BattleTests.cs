@@ -1,15 +1,16 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
+[Collection("battle log")]
 public class BattleTests
 {
     // From the logos through the main menu, a mission's top and start to BATTLE; the battle starts 4.5 s later.
     // The first mission (easy enemies of 60 HP), or with all missions open the last one (enemies of 196 HP that hit harder).
     const string First = "000Amber Plain; wait 1; tap 0001", Last = "000Lumen Spire; wait 1; tap 0003";
 
-    static string Battle(GamePlayer game, string deck, string commands, int exp = 0, string uses = "", string mission = First, string scene = null)
+    static string Battle(GamePlayer game, string deck, string commands, int exp = 0, string uses = "", string mission = First, string scene = null, string have = "")
     {
-        game.WriteSave(deck + " - - - - - - - -", deck.Replace("- ", "").Replace(" -", ""), 1, exp, mission == First ? 0 : 68);
+        game.WriteSave(deck + " - - - - - - - -", deck.Replace("- ", "").Replace(" -", "") + have, 1, exp, mission == First ? 0 : 68);
         string file = Path.Combine(game.Data, "00.dat");
         File.WriteAllBytes(file, ExternalCacheSystem.EncryptBytes(System.Text.Encoding.UTF8.GetBytes(game.ReadSave().Replace("\"mDigimonUseDictionary\":{}", "\"mDigimonUseDictionary\":{" + uses + "}"))));
         string screen = game.Run((scene == null ? "tap SkipButton; wait 2.5; " : "wait 0.2; tap DFMAXButton; wait 1; ") + "tap MissionButton; wait 1; tap " + mission + "; wait 1; tap GoButton; wait 5; tap BattleButton; " + commands, scene);
@@ -106,7 +107,7 @@ public class BattleTests
     {
         using var game = new GamePlayer();
         string[] s = Screens(Battle(game, "DF-001 DF-002 DF-014", "wait 4.5; " + Taps(150, "tap HexagonBtn(Clone); wait 0.3; ")
-            + "show; tap OKButton; wait 2; show; tap OKButton; wait 3; show; tap WinBackButton; wait 1.5; show", 190));
+            + "show; tap OKButton; wait 2; show; tap OKButton; wait 3; show; tap WinBackButton; wait 1.5; show", 190, have: " DF-021 DF-021 DF-021"));
         Assert.Contains("RankLabel \"[000000]1 →[-] 2\"", s[^4]);
         Assert.Contains("RankLabel \"[000000]2 →[-] 3\"", s[^3]);
         foreach (string part in new[] { "E_3 <Enemy_After1>", "E_4 <Enemy_After2>", "Boss_base <Boss_Now>", "Back <Background_Boss>", "EXPLabel \"30\"", "TEAM LV Scout", "WinBackButton <Button_Back> [tap]" })
@@ -117,7 +118,9 @@ public class BattleTests
         Assert.Contains("\"mPlayerLevel\":3", save);
         Assert.Contains("\"mPlayerEXP\":220", save);
         Assert.Contains("\"mPlayerMission\":1", save);
-        Assert.Matches("\"mGetIdList\":\\[\"DF-001\",\"DF-002\",\"DF-014\",\"DF-021\",\"DF-022\",\"DF-023\"", save);
+        // The defeated enemies join the collection; a drop of a creature owned three times is not taken.
+        Assert.Contains("\"DF-021\",\"DF-021\",\"DF-021\",\"DF-021\",\"DF-022\",\"DF-023\"", Regex.Match(save, "mGetIdList[^]]*").Value);
+        Assert.Equal(3, Regex.Matches(Regex.Match(save, "mHaveIdList[^]]*").Value, "DF-021").Count);
     }
 
     [Fact]

@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The debug screen (started with --scene debug), the battle log, the asset bundle loader and the status monitor.</summary>
+[Collection("battle log")]
 public class DebugTests
 {
     // From the debug screen's switch to the main menu, then the first mission's battle; the hexagons come 5 s after BATTLE.
@@ -70,8 +71,8 @@ public class DebugTests
         string[] s = Screens(Debug(game, "tap DeleteButton; wait 0.5; show; tap SkipButton; wait 3; show"));
         Assert.StartsWith("init\n", s[^2]);
         Assert.StartsWith("tutorial\n", s[^1]);
-        Saved(game, "\"mDeckIdList\":[\"\",\"\",\"\",\"\",\"\",\"\",\"\",\"\",\"\",\"\",\"\"]", "\"mHaveIdList\":[]", "\"mGetIdList\":[]", "\"mSummonIdList\":[]",
-            "\"mDigimonUseDictionary\":{}", "\"mVol_BGM\":1", "\"mPlayerLevel\":1", "\"mPlayerEXP\":0", "\"mPlayerMission\":0");
+        // The tutorial, at its start, gives the first creature and saves.
+        Saved(game, "\"mHaveIdList\":[\"DF-001\"]", "\"mGetIdList\":[\"DF-001\"]", "\"mSummonIdList\":[\"DF-001\"]", "\"mPlayerLevel\":1", "\"mPlayerEXP\":0", "\"mPlayerMission\":0");
     }
 
     [Fact]
@@ -127,15 +128,12 @@ public class DebugTests
         });
         using var game = new GamePlayer();
         game.WriteSave("- - DF-006 - - - - - - - -", "DF-006");
-        Debug(game, "tap WeakButton; " + ToBattle + "tap HexagonBtn(Clone); wait 15; tap HexagonBtn(Clone); wait 2");
-        lock (posts)
-        {
-            // Battle tests running beside this one post too: only the one-tap logs are this battle's.
-            var mine = posts.Where(p => p.Contains("\"tap_count\":1,")).ToList();
-            Assert.Equal(2, mine.Count);
-            Assert.All(mine, p => Assert.Equal(new[] { "apparance_count", "bad_count", "difficulty", "excelent_count", "good_count", "miss_count", "tap_count" },
-                ((IDictionary<string, object>)MiniJSON.Json.Deserialize(p)).Keys.Order()));
-        }
+        string s = Debug(game, "tap WeakButton; " + ToBattle + "tap HexagonBtn(Clone); wait 15; tap HexagonBtn(Clone); wait 0.5; tap HexagonBtn(Clone); wait 12; show");
+        Assert.Contains("E_4 <Enemy_After2>", s);
+        List<Dictionary<string, object>> mine;
+        lock (posts) mine = posts.Select(p => (Dictionary<string, object>)MiniJSON.Json.Deserialize(p)).ToList();
+        Assert.Equal(2, mine.Count);
+        Assert.All(mine, p => Assert.Equal(new[] { "apparance_count", "bad_count", "difficulty", "excelent_count", "good_count", "miss_count", "tap_count" }, p.Keys.Order()));
     }
 
     [Fact]

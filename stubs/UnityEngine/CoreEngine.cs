@@ -273,7 +273,13 @@ namespace UnityEngine
                 DestroyNow(d.Value);
             }
             Input.EndFrame();
-            if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; Load(level); }
+            if (pendingLevel != null)
+            {
+                string level = pendingLevel;
+                pendingLevel = null;
+                if (ViewFile.Resolve(Application.dataPath + "/Scenes", level + ".view") == null) Debug.LogError("Level '" + level + "' couldn't be loaded");
+                else Load(level);
+            }
         }
 
         // Trigger contacts, as the physics engine reports them: at least one side a trigger, one a rigidbody.

@@ -169,7 +169,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random rng = new System.Random();
+        // A fixed seed, so that a run of the player repeats itself given the same input.
+        static readonly System.Random rng = new System.Random(1);
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
         public static float Range(float min, float max) => min + (max - min) * value;
         public static float value => (float)(rng.Next() / (double)(int.MaxValue - 1));

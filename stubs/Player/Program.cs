@@ -31,7 +31,7 @@ namespace UnityEngine
             try { Engine.Load(scene); } catch (Exception e) { Engine.Report(e); }
             Engine.Frame();
             string line;
-            while (!Application.quit && (line = Console.ReadLine()) != null)
+            while ((line = Console.ReadLine()) != null)
             {
                 string[] w = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
                 if (w.Length == 0 || w[0].StartsWith("#")) continue;

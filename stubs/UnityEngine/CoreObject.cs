@@ -26,7 +26,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && IsNull(this); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public int GetInstanceID() { return GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static Object Instantiate(Object original)
@@ -41,20 +40,16 @@ namespace UnityEngine
             if (go != null) { go.transform.position = position; go.transform.rotation = rotation; }
             return o;
         }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keep = true;
         }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static Object[] FindObjectsOfType(Type type)
+        public static Object FindObjectOfType(Type type)
         {
-            return Engine.SceneObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+            return Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
         }
     }
 
@@ -78,7 +73,6 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeFlag; } }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool activeInHierarchy
         {
             get { for (Transform t = transform; t != null; t = t.parentTransform) if (!t.gameObject.activeFlag) return false; return true; }
@@ -91,11 +85,9 @@ namespace UnityEngine
             if (!was && activeInHierarchy) Engine.Activated(this);
             else if (was && !activeInHierarchy) Engine.Deactivated(this);
         }
-        public void SetActiveRecursively(bool value) { foreach (Transform t in transform.Tree()) t.gameObject.SetActive(value); }
 
         public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
         public T[] GetComponents<T>() where T : class { return components.OfType<T>().ToArray(); }
         public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
         public T GetComponentInChildren<T>() where T : class { return GetComponentsInChildren<T>().FirstOrDefault(); }
@@ -130,20 +122,12 @@ namespace UnityEngine
             if (!Engine.Send(this, methodName, value, true) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in transform.Tree().ToList()) Engine.Send(t.gameObject, methodName, value, true);
-        }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string name)
         {
@@ -160,8 +144,6 @@ namespace UnityEngine
             }
             return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -178,7 +160,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() where T : class { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() where T : class { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return owner.GetComponentsInChildren<T>(); }
@@ -186,16 +167,12 @@ namespace UnityEngine
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null) { owner.BroadcastMessage(methodName, value); }
-        public bool CompareTag(string t) { return owner.tag == t; }
 
         public Renderer renderer { get { return owner.renderer; } }
         public Collider collider { get { return owner.collider; } }
         public Camera camera { get { return owner.camera; } }
         public ParticleSystem particleSystem { get { return owner.particleSystem; } }
         public Animation animation { get { return owner.animation; } }
-        public AudioSource audio { get { return owner.audio; } }
-        public Rigidbody rigidbody { get { return owner.rigidbody; } }
     }
 
     public class Behaviour : Component
@@ -218,23 +195,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            MethodInfo m = Engine.FindMethod(GetType(), methodName, value);
-            object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
-        }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+        /// <summary>Stops only the coroutines started by that name, as the engine does: none of the scripts' are.</summary>
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-        public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Call(this, methodName);
-        }
         public static void print(object message) { Debug.Log(message); }
     }
 

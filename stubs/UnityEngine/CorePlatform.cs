@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum SystemLanguage { English, Spanish, Japanese, Unknown }
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 
     public static class Application
     {
@@ -15,29 +14,19 @@ namespace UnityEngine
         public static string persistentDataPath = ".";
         public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; }
-        public static int targetFrameRate;
-        internal static bool quit;
         /// <summary>Loads the scene at the end of this frame, as the engine does.</summary>
         public static void LoadLevel(string name) { Engine.pendingLevel = name; }
-        public static void Quit() { quit = true; }
     }
 
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float fixedDeltaTime { get { return Frame; } }
         public static float time { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float realtimeSinceStartup { get { return time; } }
         public static int frameCount { get; private set; }
-        public static float timeScale = 1;
         internal const float Frame = 1f / 30;
-        internal static void Advance() { deltaTime = Frame * timeScale; time += deltaTime; frameCount++; }
+        internal static void Advance() { deltaTime = Frame; time += deltaTime; frameCount++; }
     }
 
     public static class Screen
@@ -53,9 +42,7 @@ namespace UnityEngine
     {
         public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     /// <summary>Pointer state; the player sets it, and the per-frame flags clear at the end of each frame.</summary>
@@ -65,15 +52,12 @@ namespace UnityEngine
         internal static Vector3 pointer;
         internal static readonly List<Touch> touchList = new List<Touch>();
         public static Vector3 mousePosition { get { return pointer; } }
-        public static bool multiTouchEnabled = true;
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static Touch[] touches { get { return touchList.ToArray(); } }
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int index) { return touchList[index]; }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
 
         internal static void EndFrame()
         {
@@ -83,33 +67,29 @@ namespace UnityEngine
                 Touch t = touchList[i];
                 if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) { touchList.RemoveAt(i); continue; }
                 t.phase = TouchPhase.Stationary;
-                t.deltaPosition = Vector2.zero;
                 touchList[i] = t;
             }
         }
         internal static void SetTouch(int finger, Vector3 at, TouchPhase phase)
         {
             int i = touchList.FindIndex(t => t.fingerId == finger);
-            Touch touch = new Touch { fingerId = finger, position = at, phase = phase, tapCount = 1 };
+            Touch touch = new Touch { fingerId = finger, position = at, phase = phase };
             if (i < 0) touchList.Add(touch);
-            else { touch.deltaPosition = (Vector2)at - touchList[i].position; touchList[i] = touch; }
+            else touchList[i] = touch;
         }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
-
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 1;
-        public float fieldOfView = 60;
-        public float depth;
-        public int cullingMask = -1;
         public Color backgroundColor = Color.black;
-        public static Camera main { get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera") ?? allCameras.FirstOrDefault(); } }
-        public static Camera[] allCameras
+        public static Camera main
         {
-            get { return Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c.enabled).ToArray(); }
+            get
+            {
+                Camera[] all = Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c.enabled).ToArray();
+                return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
+            }
         }
         /// <summary>Orthographic mapping: the screen's half height spans orthographicSize world units.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -118,19 +98,9 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return c + transform.rotation * new Vector3((p.x - Screen.width / 2f) * unit, (p.y - Screen.height / 2f) * unit, p.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            float unit = orthographicSize / (Screen.height / 2f);
-            Vector3 d = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            return new Vector3(d.x / unit + Screen.width / 2f, d.y / unit + Screen.height / 2f, d.z);
-        }
     }
 
-    public class Rigidbody : Component
-    {
-        public bool isKinematic = true;
-        public bool useGravity;
-    }
+    public class Rigidbody : Component { }
 
     public class Collider : Component
     {

@@ -13,7 +13,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
     public static class Resources
@@ -35,7 +34,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         internal static Object LoadFile(string file)
         {

@@ -4,23 +4,24 @@ using Xunit;
 [Collection("battle log")]
 public class BattleTests
 {
-    // From the logos through the main menu, a mission's top and start to BATTLE; the battle starts 4.5 s later.
+    // From the logos through the main menu, a mission's top and start to BATTLE and through the boss's summon intro (7.33 s);
+    // the battle starts 4.5 s later.
     // The first mission (easy enemies of 60 HP), or with all missions open the last one (enemies of 196 HP that hit harder).
     const string First = "000Amber Plain; wait 1; tap 0001", Last = "000Lumen Spire; wait 1; tap 0003";
 
-    static string Battle(GamePlayer game, string deck, string commands, int exp = 0, string uses = "", string mission = First, string scene = null, string have = "")
+    internal static string Battle(GamePlayer game, string deck, string commands, int exp = 0, string uses = "", string mission = First, string scene = null, string have = "", bool debug = false)
     {
         game.WriteSave(deck + " - - - - - - - -", deck.Replace("- ", "").Replace(" -", "") + have, 1, exp, mission == First ? 0 : 68);
         string file = Path.Combine(game.Data, "00.dat");
         File.WriteAllBytes(file, ExternalCacheSystem.EncryptBytes(System.Text.Encoding.UTF8.GetBytes(game.ReadSave().Replace("\"mDigimonUseDictionary\":{}", "\"mDigimonUseDictionary\":{" + uses + "}"))));
-        string screen = game.Run((scene == null ? "tap SkipButton; wait 2.5; " : "wait 0.2; tap DFMAXButton; wait 1; ") + "tap MissionButton; wait 1; tap " + mission + "; wait 1; tap GoButton; wait 5; tap BattleButton; " + commands, scene);
+        string screen = game.Run((scene == null ? "tap SkipButton; wait 2.5; " : "wait 0.2; tap DFMAXButton; wait 1; ") + "tap MissionButton; wait 1; tap " + mission + "; wait 1; tap GoButton; wait 5; tap BattleButton; wait 7.33; " + commands, scene, debug: debug);
         Assert.DoesNotContain("Exception", game.Err);
         return screen;
     }
 
     static string[] Screens(string output) => output.Split("scene: ").Skip(1).ToArray();
 
-    static string Taps(int n, string each) => string.Concat(Enumerable.Repeat(each, n));
+    internal static string Taps(int n, string each) => string.Concat(Enumerable.Repeat(each, n));
 
     // The kind of the first hexagon, the one `tap HexagonBtn(Clone)` takes, when it takes a tap.
     static string FirstHexagon(string screen)
@@ -44,11 +45,37 @@ public class BattleTests
     }
 
     [Fact]
+    public void TheBossIsSummonedBeforeTheBattleThenEntersLastAsItsModelAfterItsReload()
+    {
+        using var game = new GamePlayer();
+        game.WriteSave("- - DF-006 - - - - - - - -", "DF-006");
+        // The debug screen's weak mode fells each enemy at one hit.
+        string[] s = Screens(game.Run("wait 0.2; tap WeakButton; wait 1; tap MissionButton; wait 1; tap 000Amber Plain; wait 1; tap 0001; wait 1; tap GoButton; wait 5; "
+            + "tap BattleButton; wait 3; show; wait 2.5; show; wait 1.5; show; wait 2; show; wait 3.33; tap HexagonBtn(Clone); wait 15; tap HexagonBtn(Clone); wait 0.5; "
+            + "tap HexagonBtn(Clone); wait 11.5; show; wait 1; show; tap HexagonBtn(Clone); wait 8; show", "debug"));
+        Assert.DoesNotContain("Exception", game.Err);
+        Assert.Contains("SummonEffect(Clone)\n            Mahoujin <Mahoujin>", s[^7]);
+        Assert.Contains("DF-023(Clone) [tap] (idle", s[^6]);
+        Assert.Contains("DF-023(Clone) [tap] (reload", s[^5]);
+        Assert.DoesNotContain("Mahoujin", s[^4]);
+        Assert.Contains("2D_DF-021", s[^4]);
+        Assert.DoesNotContain("DF-023(Clone)", s[^4]);
+        Assert.Contains("DF-023(Clone) [tap] (reload", s[^3]);
+        Assert.DoesNotContain("HexagonBtn", s[^3]);
+        Assert.Contains("HexagonBtn(Clone) [tap]", s[^2]);
+        Assert.Contains("Victory <Victory>", s[^1]);
+    }
+
+    [Fact]
     public void BattleStartsThenALateTapMissesAndAnEarlyOneHits()
     {
         using var game = new GamePlayer();
-        string[] s = Screens(Battle(game, "- - DF-006", "wait 3; show; wait 6.7; tap HexagonBtn(Clone); show; wait 1; tap HexagonBtn(Clone); wait 0.6; show"));
-        Assert.Contains("back <BattleStartEffect_1>", s[^3]);
+        string[] s = Screens(Battle(game, "- - DF-006", "wait 3; show; wait 1.6; show; wait 0.1; show; wait 5; tap HexagonBtn(Clone); show; wait 1; tap HexagonBtn(Clone); wait 0.6; show"));
+        Assert.Contains("back <BattleStartEffect_1>", s[^5]);
+        // The hexagon's frames run: its background sprite moves on a frame.
+        string Frame(string screen) => Regex.Match(screen, @"HexagonBtn\(Clone\)[^\n]*\n\s+Background <([^>]+)>").Groups[1].Value;
+        Assert.Matches("^df_[1-7]$", Frame(s[^4]));
+        Assert.NotEqual(Frame(s[^4]), Frame(s[^3]));
         Assert.Contains("DamageLabel(Clone) \"Miss...\"", s[^2]);
         Assert.Matches("DigitalNum_0\\d", s[^1]);
     }
@@ -140,7 +167,7 @@ public class BattleTests
         using var game = new GamePlayer();
         string[] s = Screens(Battle(game, "- - DF-006", "wait 5; tap PauseButton; wait 0.6; show; tap BackButton; wait 0.6; show; "
             + "tap PauseButton; wait 0.6; tap RetireButton; show; tap RetryButton; show; tap RetryButton; wait 1.2; show; "
-            + "wait 5; tap PauseButton; wait 0.6; tap RetireButton; tap RetireButton; wait 1.2; show"));
+            + "wait 12.33; tap PauseButton; wait 0.6; tap RetireButton; tap RetireButton; wait 1.2; show"));
         Assert.Contains("Label \"PAUSE\"", s[^6]);
         Assert.DoesNotContain("HexagonBtn", s[^6]);
         Assert.DoesNotContain("PausePanel", s[^5]);

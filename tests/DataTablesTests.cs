@@ -73,4 +73,16 @@ public class DataTablesTests
         }
         Application.systemLanguage = SystemLanguage.English;
     }
+
+    [Fact]
+    public void EverySoundNumberHasItsClip()
+    {
+        Assert.NotNull(SystemData.Instance);
+        foreach (var f in typeof(SoundData).GetFields().Where(f => f.FieldType == typeof(int)))
+        {
+            string kind = f.Name.StartsWith("BGM_") ? "BGM" : f.Name.StartsWith("SE_") ? "SE" : "Voice";
+            Assert.True(Resources.Load("Sounds/" + kind + "/" + f.GetValue(null), typeof(AudioClip)) != null, f.Name);
+        }
+        Assert.All(SoundData.VOICE_DICTIONARY.Values, n => Assert.True(Resources.Load("Sounds/Voice/" + n, typeof(AudioClip)) != null, "voice " + n));
+    }
 }

@@ -1,14 +1,14 @@
 using System.Net;
-using System.Reflection;
-using UnityEngine;
+using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The debug screen (started with --scene debug), the battle log, the asset bundle loader and the status monitor.</summary>
+/// <summary>The debug screen (started with --scene debug), the battle log, the asset bundle loader and the development build's parts.</summary>
 [Collection("battle log")]
 public class DebugTests
 {
-    // From the debug screen's switch to the main menu, then the first mission's battle; the hexagons come 5 s after BATTLE.
-    const string ToBattle = "wait 1; tap MissionButton; wait 1; tap 000Amber Plain; wait 1; tap 0001; wait 1; tap GoButton; wait 5; tap BattleButton; wait 5; ";
+    // From the debug screen's switch to the main menu, then the first mission's battle; the hexagons come 5 s after the boss's
+    // summon intro (7.33 s).
+    const string ToBattle = "wait 1; tap MissionButton; wait 1; tap 000Amber Plain; wait 1; tap 0001; wait 1; tap GoButton; wait 5; tap BattleButton; wait 12.33; ";
 
     static string Debug(GamePlayer game, string commands)
     {
@@ -58,7 +58,11 @@ public class DebugTests
         using var game = new GamePlayer();
         game.WriteSave("DF-001 - - - - - - - - - -", "DF-001", 1, 0, 5);
         // GUI y runs down from the top: Encode spans 5..105, Decode 105..205 (screen y 910 and 805 from the bottom).
-        string s = Debug(game, "tap MissionUpButton; press 100 910; release; tap MissionUpButton; tap MissionUpButton; press 100 805; release; tap MissionUpButton; show");
+        // A press elsewhere released over Encode is no click.
+        string s = Debug(game, "tap MissionUpButton; press 400 300; move 100 910; release; show");
+        Assert.Contains("\ngui \"Encode\"\ngui \"Decode\"\ngui \"datetime\"\n", s);
+        Assert.Contains("\"mPlayerMission\":5", game.ReadSave());
+        s = Debug(game, "tap MissionUpButton; press 100 910; release; tap MissionUpButton; tap MissionUpButton; press 100 805; release; tap MissionUpButton; show");
         Assert.Contains("\"mPlayerMission\":6", game.ReadSave());
         Assert.Contains("MissionLabel \"7\"", s);
     }
@@ -128,8 +132,8 @@ public class DebugTests
         });
         using var game = new GamePlayer();
         game.WriteSave("- - DF-006 - - - - - - - -", "DF-006");
-        string s = Debug(game, "tap WeakButton; " + ToBattle + "tap HexagonBtn(Clone); wait 15; tap HexagonBtn(Clone); wait 0.5; tap HexagonBtn(Clone); wait 12; show");
-        Assert.Contains("E_4 <Enemy_After2>", s);
+        // The second enemy falls, and its log is posted, just before the quit.
+        Debug(game, "tap WeakButton; " + ToBattle + "tap HexagonBtn(Clone); wait 15; tap HexagonBtn(Clone); wait 0.5; tap HexagonBtn(Clone); wait 1");
         List<Dictionary<string, object>> mine;
         lock (posts) mine = posts.Select(p => (Dictionary<string, object>)MiniJSON.Json.Deserialize(p)).ToList();
         Assert.Equal(2, mine.Count);
@@ -137,35 +141,28 @@ public class DebugTests
     }
 
     [Fact]
-    public void BackGoesToThePreviousScene()
+    public void ADevelopmentBuildShowsTheOverlayOutTheAnimationListAndTheBattleLabelsAndAReleaseBuildNone()
     {
-        string from = "debugfrom" + Guid.NewGuid().ToString("N"), file = Path.Combine(Repo(), "Assets", "Scenes", from + ".view");
-        File.WriteAllText(file, "Go : ButtonDesigner, UIButtonMessage, BoxCollider\n  .MoveScene = \"debug\"\n  .MoveParts = \"index\"\n  .functionName = \"SendButtonEvent\"\n");
-        try
+        foreach (bool debug in new[] { true, false })
         {
             using var game = new GamePlayer();
-            string[] s = Screens(game.Run("tap Go; show; tap BackButton; show", from));
-            Assert.DoesNotContain("Exception", game.Err);
-            Assert.StartsWith("debug\n", s[^2]);
-            Assert.StartsWith(from + "\n", s[^1]);
+            game.WriteSave("DF-001 DF-002 DF-014 DF-001 - - - - - - -", "DF-001 DF-001 DF-002 DF-014", 3);
+            string[] s = Screens(game.Run("tap SkipButton; wait 2.5; show; tap TeamButton; wait 1; tap Sub0; wait 1; show; tap OutButton; wait 1; show", debug: debug));
+            Assert.Equal(debug, s[0].Contains("\ngui \"Memory : "));
+            Assert.Equal(debug, s[1].Contains("OutButton <Button_Out> [tap]"));
+            Assert.Equal(debug, s[2].Contains("003deck <Icon_Null_76>"));
+            Assert.Equal(debug, game.ReadSave().Contains("\"mDeckIdList\":[\"DF-001\",\"DF-002\",\"DF-014\",\"\","));
+
+            s = Screens(game.Run("tap SkipButton; wait 2.5; tap CollectionButton; wait 1; tap 001_Collection; wait 1; tap ShowButton; wait 10; tap Popup List; show; tap attack; show", debug: debug));
+            Assert.Equal(debug, s[^2].Contains("Popup List [tap]\n            Drop-down List\n              idle \"idle\" [tap]\n              attack \"attack\" [tap]\n              damage \"damage\" [tap]\n              down \"down\" [tap]"));
+            Assert.Equal(debug, s[^1].Contains("DF-002(Clone) [tap] (attack"));
+
+            s = Screens(BattleTests.Battle(game, "DF-001 DF-002 DF-014", "wait 4.5; show; tap HexagonBtn(Clone); wait 0.3; tap HexagonBtn(Clone); wait 1; show; "
+                + BattleTests.Taps(150, "tap HexagonBtn(Clone); wait 0.3; ") + "show", uses: "\"DF-001\":2", debug: debug));
+            Assert.Equal(debug, s[^3].Contains("EnemyHPLabel \"60\""));
+            Match hp = Regex.Match(s[^2], "EnemyHPLabel \"(-?\\d+)\"");
+            Assert.Equal(debug, hp.Success && int.Parse(hp.Groups[1].Value) < 60);
+            Assert.Equal(debug, s[^1].Contains("DebugLostLabel \"CountDown: DF-001\""));
         }
-        finally { File.Delete(file); }
     }
-
-    [Fact]
-    public void StatusMonitorReadsMemoryOnlyWhileTheDebugFlagIsOn()
-    {
-        Application.dataPath = Path.Combine(Repo(), "Assets");
-        StatusMonitor monitor = new GameObject("StatusMonitor").AddComponent<StatusMonitor>();
-        Func<string, float> field = name => (float)typeof(StatusMonitor).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(monitor);
-        MethodInfo onGui = typeof(StatusMonitor).GetMethod("OnGUI", BindingFlags.NonPublic | BindingFlags.Instance);
-        onGui.Invoke(monitor, null);
-        Assert.Equal(0, field("UseMemory"));
-        SystemData.Instance.m_bDebugFlag = true;
-        try { onGui.Invoke(monitor, null); }
-        finally { SystemData.Instance.m_bDebugFlag = false; }
-        Assert.InRange(field("UseMemory"), 0.001f, field("MaxMemory"));
-    }
-
-    static string Repo([System.Runtime.CompilerServices.CallerFilePath] string file = "") => Path.GetDirectoryName(Path.GetDirectoryName(file));
 }

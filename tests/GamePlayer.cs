@@ -6,12 +6,13 @@ public sealed class GamePlayer : IDisposable
     public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public string Err = "";
 
-    public string Run(string commands, string scene = null, string lang = null)
+    public string Run(string commands, string scene = null, string lang = null, bool debug = false)
     {
         string dll = Path.Combine(AppContext.BaseDirectory, "Game.dll");
         var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Repo(), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
         foreach (string a in new[] { dll, "--data", Data }) info.ArgumentList.Add(a);
         if (scene != null) { info.ArgumentList.Add("--scene"); info.ArgumentList.Add(scene); }
+        if (debug) info.ArgumentList.Add("--debug");
         if (lang != null) info.Environment["LANG"] = info.Environment["LC_ALL"] = lang;
         using Process p = Process.Start(info);
         Task<string> err = p.StandardError.ReadToEndAsync();

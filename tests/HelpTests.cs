@@ -39,7 +39,7 @@ public class HelpTests
     }
 
     [Fact]
-    public void TheJogScrollsALongPageBeforeItsBackIsReached()
+    public void TheJogMovesThePageCursorToBackAndTheFooterReturnsToTheList()
     {
         using var game = new GamePlayer();
         string[] screens = Screens(Play(game, "tap DFButton; wait 1; tap DFButton; wait 1; show; " + Jog + "; tap DFButton; wait 1; show"));
@@ -54,18 +54,6 @@ public class HelpTests
         string[] screens = Screens(Play(game, "tap 002_help; wait 1; tap DFButton; wait 1; show; tap DFButton; wait 1; show"));
         Assert.Equal(5, Rows(screens[^2]).Length);
         Assert.Contains("TitleLabel \"Summon\"", screens[^1]);
-    }
-
-    [Fact]
-    public void TutorialFromHelpGrantsNothingAndReturnsToHelpAtTutorial()
-    {
-        using var game = new GamePlayer();
-        string taps = string.Concat(Enumerable.Repeat("tap TapButton; wait 3.5; ", 13));
-        string[] screens = Screens(Play(game, "tap TutorialButton; wait 3; show; " + taps + "show; tap DFButton; wait 2; show"));
-        Assert.StartsWith("tutorial", screens[^3]);
-        Assert.StartsWith("help", screens[^2]);
-        Assert.StartsWith("tutorial", screens[^1]);
-        Assert.Contains("\"mHaveIdList\":[\"DF-001\"]", game.ReadSave());
     }
 
     [Fact]

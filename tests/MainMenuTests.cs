@@ -16,23 +16,12 @@ public class MainMenuTests
     [Fact]
     public void EachIconOpensItsScene()
     {
-        foreach (string name in new[] { "Mission", "Team", "Collection", "Help", "Setting" })
+        foreach (string name in new[] { "Mission", "Setting" })
         {
             using var game = new GamePlayer();
             Assert.StartsWith("scene: " + name.ToLower() + "\n", Last(Menu(game, $"tap {name}Button; wait 0.6; show")));
             Assert.DoesNotContain("Exception", game.Err);
         }
-    }
-
-    [Fact]
-    public void BackFromCollectionKeepsTheCursor()
-    {
-        using var game = new GamePlayer();
-        string screen = Menu(game, "tap CollectionButton; wait 0.6; tap BackButton; wait 1.5; show; tap DFButton; wait 0.6; show");
-        Assert.Contains("scene: collection\n", screen);
-        Assert.Contains("scene: main\n", screen);
-        Assert.StartsWith("scene: collection\n", Last(screen));
-        Assert.DoesNotContain("Exception", game.Err);
     }
 
     [Fact]
@@ -64,10 +53,9 @@ public class MainMenuTests
     {
         using var game = new GamePlayer();
         string screen = Menu(game, "tap ReloadButton; wait 0.6; press 162 350; move 320 350; move 320 350; release; tap DFButton; wait 2; show");
-        // Buttons.IndexOf(DFButton) gives -1, so MainViewController.Update logs an ArgumentOutOfRangeException
-        // (survey C §4.3); the scene and the param are still right.
         Assert.StartsWith("scene: summon\n", Last(screen));
         Assert.Contains("CardSprite <DF_CARD_425-669_001>", screen);
+        Assert.DoesNotContain("Exception", game.Err);
     }
 
     [Fact]

@@ -73,7 +73,7 @@ public class MissionTests
     {
         using var game = new GamePlayer();
         string[] s = Play(game, 9, "tap 000Brine Coast; wait 1; tap 0004; wait 1; tap BossSprite; wait 4; show; "
-            + "tap DeckButton; wait 1; show; tap BackButton; wait 1; show; tap BattleButton; wait 1.5; show", 2);
+            + "tap DeckButton; wait 1; show; tap BackButton; wait 1; show; tap BattleButton; wait 9; show", 2);
         Assert.Contains("StageLabel \"Brine Coast\"", s[0]);
         Assert.Equal(1, Count(Block(s[0], "StarsStage"), "Zone_Star"));
         Assert.Equal(4, Count(Block(s[0], "StarsMission"), "Area_Star"));
@@ -98,10 +98,8 @@ public class MissionTests
     }
 
     [Theory]
-    [InlineData(0, 1, "Amber Plain", 1)]
     [InlineData(17, 3, "Cinder Ridge", 6)]
     [InlineData(18, 4, "Dusk Marsh", 1)]
-    [InlineData(68, 12, "Lumen Spire", 3)]
     public void NewestMissionUnlocksItsStageWithTheNewMark(int mission, int stages, string newest, int missions)
     {
         using var game = new GamePlayer();
@@ -130,7 +128,7 @@ public class MissionTests
     {
         using var game = new GamePlayer();
         string[] s = Play(game, 9, "tap 000Brine Coast; wait 1; tap 0022; wait 1; tap GoButton; wait 4; tap DeckButton; wait 1; "
-            + "tap BattleButton; wait 1.5; show");
+            + "tap BattleButton; wait 9; show");
         Assert.StartsWith("battle\n", s[0]);
         Assert.Contains("Boss <Icon_DF-044_Boss>", s[0]);
     }

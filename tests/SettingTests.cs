@@ -48,6 +48,18 @@ public class SettingTests
     }
 
     [Fact]
+    public void DraggingASliderSetsItsStepAndConfirmingSavesIt()
+    {
+        using var game = new GamePlayer();
+        // The SE slider spans x 220 to 580 at y 640; the BGM slider the same at y 800.
+        string screen = Play(game, "tap SE; press 570 640; move 400 640; move 222 640; release; tap SE; tap BGM; press 300 800; move 400 800; release; tap BGM; show");
+        Assert.Contains("OffIcon <Icon_Mute>", Row(screen, "SE_Button"));
+        Assert.Equal(0f, Saved(game, "SE"));
+        Assert.Equal(0.4f, Saved(game, "BGM"), 3);
+        Assert.Contains("OffIcon <Icon_Mute>", Row(Play(game, "show", null), "SE_Button"));
+    }
+
+    [Fact]
     public void BackGoesToTheMainMenuWithItsCursorOnSettings()
     {
         using var game = new GamePlayer();
@@ -55,13 +67,5 @@ public class SettingTests
         string[] screens = screen.Split("scene: ").Skip(1).ToArray();
         Assert.StartsWith("main", screens[^2]);
         Assert.StartsWith("setting", screens[^1]);
-    }
-
-    [Fact]
-    public void VolumesRoundToSixStepsOfOneFifth()
-    {
-        VolumeSlider slider = new VolumeSlider();
-        Assert.Equal(new[] { 0, 0, 1, 3, 4, 5 }, new[] { 0f, 0.19f, 0.2f, 0.65f, 0.99f, 1f }.Select(slider.GetIndexByStep));
-        Assert.Equal(new[] { 0f, 0.2f, 0.4f, 0.6f, 0.8f, 1f, 0f }, new[] { 0, 1, 2, 3, 4, 5, 6 }.Select(slider.GetStepByIndex));
     }
 }

@@ -84,6 +84,20 @@ public class SummonTests
     }
 
     [Fact]
+    public void DraggingTheScaleSliderScalesTheModel()
+    {
+        using var game = new GamePlayer();
+        game.WriteSave("DF-002 - - - - - - - - - -", "DF-002");
+        // The slider spans x 128 to 512 at y 768 and starts at the middle, the model's scale 1.5.
+        string[] s = Screens(game.Run("tap SkipButton; wait 2.5; tap CollectionButton; wait 1; tap 000_Collection; wait 1; tap ShowButton; wait 10; show; "
+            + "press 320 768; move 500 768; release; show; press 130 768; release; show"));
+        Assert.Contains("DF-002(Clone) [tap] (scale 1.5)", s[^3]);
+        Assert.Contains("DF-002(Clone) [tap] (scale 2.203)", s[^2]);
+        Assert.Contains("DF-002(Clone) [tap] (scale 0.758)", s[^1]);
+        Assert.DoesNotContain("Exception", game.Err);
+    }
+
+    [Fact]
     public void ShowFromACollectionDetailUnlocksNothingTapsTheCreatureAndGoesBack()
     {
         using var game = new GamePlayer();

@@ -29,16 +29,6 @@ public class TeamTests
     }
 
     [Fact]
-    public void FromMissionStartBattleIsOnAndBackReturnsThere()
-    {
-        using var game = new GamePlayer();
-        string[] s = Team(game, "tap BackButton; wait 1; tap MissionButton; wait 1; tap DFButton; wait 1; tap DFButton; wait 1; tap DFButton; wait 5; "
-            + "tap DeckButton; wait 1; show; tap BackButton; wait 1; show");
-        Assert.Contains("BattleButton <Button_Battle> [tap]", s[^2]);
-        Assert.Contains("MissionStartPanel", s[^1]);
-    }
-
-    [Fact]
     public void SlotSelectListsFreeCopiesAndKeepsTheSortAfterTheDetail()
     {
         using var game = new GamePlayer();

@@ -1,25 +1,19 @@
 /*
  * Posts a battle log as JSON to the battle-log server whose address the text asset
- * Settings/BattleLogServer holds. The post runs on its own thread, which the player's quit waits for;
- * a post that fails, or finds no server, is dropped.
+ * Settings/BattleLogServer holds, through the engine's WWW; a post that fails, or finds no
+ * server, is dropped.
  */
 using UnityEngine;
-using System.Net.Http;
+using System.Collections.Generic;
 using System.Text;
-using System.Threading;
 
 public static class BattleLogSender {
-
-	private static readonly HttpClient client = new HttpClient();
 
 	public static void SendBattleLog(string json)
 	{
 		string url = ((TextAsset)Resources.Load("Settings/BattleLogServer", typeof(TextAsset))).text.Trim();
-		new Thread(() => {
-			try {
-				client.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json")).Result.Dispose();
-			} catch (System.Exception) {
-			}
-		}).Start();
+		Dictionary<string, string> headers = new Dictionary<string, string>();
+		headers.Add("Content-Type", "application/json");
+		new WWW(url, Encoding.UTF8.GetBytes(json), headers);
 	}
 }

@@ -35,7 +35,8 @@ public class GameManager : MonoBehaviour {
 			return;
 		}
 		DontDestroyOnLoad(gameObject);
-		fade = GetComponent<FadeScript>() ?? gameObject.AddComponent<FadeScript>();
+		fade = GetComponent<FadeScript>();
+		if (fade == null) fade = gameObject.AddComponent<FadeScript>();
 	}
 
 	// フェード

@@ -150,7 +150,8 @@ public class MainViewController : MonoBehaviour {
 	    	SoundManager.Instance.PlaySE(SoundData.SE_ENTER);
 			isClicked = true;
 
-			JogDialTest.sArrayIndex = Buttons.IndexOf ( obj );
+			if ( obj.name != "DFButton" )
+				JogDialTest.sArrayIndex = Buttons.IndexOf ( obj );
 			StartCoroutine ( MoveSummon(true) );
 		}
 	}
@@ -163,7 +164,8 @@ public class MainViewController : MonoBehaviour {
 	    	SoundManager.Instance.PlaySE(SoundData.SE_ENTER);
 			isClicked = true;
 
-			JogDialTest.sArrayIndex = Buttons.IndexOf ( obj );
+			if ( obj.name != "DFButton" )
+				JogDialTest.sArrayIndex = Buttons.IndexOf ( obj );
 			StartCoroutine ( MoveSummon(false) );
 		}
 	}

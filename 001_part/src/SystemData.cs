@@ -50,7 +50,7 @@ public class SystemData {
 	public string p_CountDownDigimonId { get; set; }
 
 	// デバッグ
-	public bool m_bDebugFlag = false;
+	public bool m_bDebugFlag = Debug.isDebugBuild;
 	public bool m_WeakModeFlag = false;
 	public bool m_DFModeFlag = false;
 
@@ -92,7 +92,7 @@ public class SystemData {
 		SoundManager.Instance.volume.SE = GameData.p_Vol_SE;
 		SoundManager.Instance.volume.Voice = GameData.p_Vol_Voice;
 
-		// チュートリアルで最初のデジモンを取得するまではチュートリアルから
+		// チュートリアルで最初のクリーチャーを取得するまではチュートリアルから
 		p_TutorialFlg = GameData.p_GetIdList.Count == 0;
 	}
 
@@ -119,7 +119,7 @@ public class SystemData {
 		mBackIndexList.RemoveRange(mBackIndexList.Count - count, count);
 	}
 
-	// digimonIdを素材に含むデジフュージョン(素材リストはdigimonId以外)
+	// そのクリーチャーを素材に含むフュージョン(素材リストはそのクリーチャー以外)
 	public List<DigiFusionData> SearchDigiFusionList(string digimonId)
 	{
 		List<DigiFusionData> list = DataBase.GetDigiFusionDBList().FindAll(data => data.mMaterialList.Contains(digimonId));
@@ -145,7 +145,7 @@ public class SystemData {
 		return p_SummonData.Contains(digimonId);
 	}
 
-	// デッキのデジモンの使用回数を減らし、0になったデジモンを返す
+	// デッキのクリーチャーの使用回数を減らし、0になったクリーチャーを返す
 	public string DigimonUseCountDown()
 	{
 		string lostId = "";

@@ -1,4 +1,5 @@
-// Stands in for NGUI 2.x value inputs (UISlider, UIPopupList): they report changes to their event receiver.
+// Stands in for NGUI 2.x value inputs (UISlider, UIPopupList): they report changes to their event receiver. A slider takes
+// its value from the pointer along its collider, left to right; a tap on a popup list opens its items, a tap on one picks it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,6 +17,18 @@ public class UISlider : MonoBehaviour
 	}
 
 	void Start() { Set(rawValue, true); }
+
+	void OnPress(bool pressed) { if (pressed) UpdateDrag(); }
+	void OnDrag(Vector2 delta) { UpdateDrag(); }
+
+	void UpdateDrag()
+	{
+		Collider col = collider;
+		Camera cam = Camera.Above(transform);
+		Vector3 at = cam == null ? Input.mousePosition : cam.ScreenToWorldPoint(Input.mousePosition);
+		col.Box(out Vector3 min, out Vector3 max);
+		Set((at.x - min.x) / (max.x - min.x), false);
+	}
 
 	// Stores the value, then sends the stepped value when forced or when the step changed.
 	void Set(float input, bool force)
@@ -53,5 +66,28 @@ public class UIPopupList : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(mSelectedItem)) { if (items.Count > 0) selection = items[0]; }
 		else { string s = mSelectedItem; mSelectedItem = null; selection = s; }
+	}
+
+	void OnClick()
+	{
+		if (transform.Find("Drop-down List") != null) return;
+		GameObject list = new GameObject("Drop-down List");
+		list.transform.parent = transform;
+		foreach (string item in items)
+		{
+			GameObject go = new GameObject(item);
+			go.transform.parent = list.transform;
+			go.AddComponent<UILabel>().text = item;
+			go.AddComponent<BoxCollider>();
+			UIButtonMessage msg = go.AddComponent<UIButtonMessage>();
+			msg.target = gameObject;
+			msg.functionName = "OnItemClick";
+		}
+	}
+
+	void OnItemClick(GameObject item)
+	{
+		selection = item.name;
+		Destroy(item.transform.parent.gameObject);
 	}
 }

@@ -7,19 +7,15 @@ public abstract class UITweener : MonoBehaviour
 	public enum Style { Once, Loop, PingPong }
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
-	public float delay = 0f;
 	public float duration = 1f;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
-	bool mStarted;
-	float mStartTime, mFactor, mDirection = 1f;
+	float mFactor, mDirection = 1f;
 
 	public float tweenFactor { get { return mFactor; } }
 
 	void Update()
 	{
-		if (!mStarted) { mStarted = true; mStartTime = Time.time + delay; }
-		if (Time.time < mStartTime) return;
 		mFactor += (duration > 0f ? 1f / duration : 1000f) * mDirection * Time.deltaTime;
 		if (style == Style.Loop) { if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor); }
 		else if (style == Style.PingPong)
@@ -69,13 +65,12 @@ public abstract class UITweener : MonoBehaviour
 
 	public void Play(bool forward) { mDirection = forward ? 1f : -1f; enabled = true; }
 
-	public void Reset() { mStarted = false; mFactor = mDirection < 0f ? 1f : 0f; }
+	public void Reset() { mFactor = mDirection < 0f ? 1f : 0f; }
 
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp.mStarted = false;
 		comp.duration = duration;
 		comp.mFactor = 0f;
 		comp.mDirection = 1f;

@@ -1,5 +1,6 @@
 // The player: the program's start in place of the engine's player. It loads the first scene, then reads one command a
 // line from standard input (tap, press, move, release, touch, wait, show, quit) and runs frames in game time between them.
+// --debug makes it a development build (Debug.isDebugBuild); at the end it waits for web requests still running.
 using System;
 using System.Globalization;
 using System.IO;
@@ -16,13 +17,14 @@ namespace UnityEngine
         {
             string scene = "init";
             string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data");
-            for (int i = 0; i + 1 < args.Length; i += 2)
+            for (int i = 0; i < args.Length; i++)
             {
-                if (args[i] == "--data") data = args[i + 1];
-                else if (args[i] == "--scene") scene = args[i + 1];
+                if (args[i] == "--debug") Debug.isDebugBuild = true;
+                else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+                else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
             }
             string lang = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-            Application.systemLanguage = lang == "es" ? SystemLanguage.Spanish : lang == "ja" ? SystemLanguage.Japanese : SystemLanguage.English;
+            Application.systemLanguage = lang == "es" ? SystemLanguage.Spanish : SystemLanguage.English;
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
             Directory.CreateDirectory(data);
@@ -39,6 +41,7 @@ namespace UnityEngine
                 try { Run(w[0], w.Length > 1 ? w[1].Trim() : ""); }
                 catch (Exception e) { Console.WriteLine("error: " + e.Message); }
             }
+            WWW.WaitRunning(TimeSpan.FromSeconds(10));
             return 0;
         }
 
@@ -70,15 +73,17 @@ namespace UnityEngine
                     Engine.Send(go, "OnClick", null, true);
                     break;
                 case "press":
-                    Input.pointer = Point(arg);
+                    Input.pointer = Input.pressPosition = Point(arg);
                     Input.held = Input.down = true;
                     Input.SetTouch(0, Input.pointer, TouchPhase.Began);
                     pressed = HitTest(Input.pointer);
                     if (pressed != null) Engine.Send(pressed, "OnPress", true, true);
                     break;
                 case "move":
+                    Vector3 from = Input.pointer;
                     Input.pointer = Point(arg);
                     if (Input.held) Input.SetTouch(0, Input.pointer, TouchPhase.Moved);
+                    if (Input.held && pressed != null) Engine.Send(pressed, "OnDrag", (Vector2)(Input.pointer - from), true);
                     break;
                 case "release":
                     Input.held = false;
@@ -114,21 +119,17 @@ namespace UnityEngine
             {
                 Collider c = g.GetComponent<Collider>();
                 if (c == null || !c.enabled) continue;
-                Camera cam = Parents(g.transform).Select(t => t.GetComponent<Camera>()).FirstOrDefault(x => x != null) ?? Camera.main;
+                Camera cam = Camera.Above(g.transform);
                 if (c.Contains(cam == null ? screen : cam.ScreenToWorldPoint(screen))) hit = g;
             }
             return hit;
-        }
-
-        static System.Collections.Generic.IEnumerable<Transform> Parents(Transform t)
-        {
-            for (; t != null; t = t.parent) yield return t;
         }
 
         internal static string Show()
         {
             StringBuilder sb = new StringBuilder("scene: " + Application.loadedLevelName + "\n");
             foreach (GameObject root in Engine.roots.ToList()) Show(root.transform, 0, sb);
+            foreach (string text in GUI.texts) sb.Append("gui \"").Append(text.Replace("\n", "\\n")).Append("\"\n");
             return sb.ToString();
         }
 
@@ -143,6 +144,8 @@ namespace UnityEngine
             if (sprite != null && sprite.enabled) sb.Append(" <").Append(sprite.spriteName).Append('>');
             Collider col = g.GetComponent<Collider>();
             if (col != null && col.enabled) sb.Append(" [tap]");
+            Animation anim = g.GetComponent<Animation>();
+            if (anim != null) sb.Append(" (").Append(anim.playingName != null ? anim.playingName + ", " : "").Append("scale ").Append(t.localScale.x.ToString("0.###")).Append(')');
             sb.Append('\n');
             foreach (Transform c in t.children.ToList()) Show(c, depth + 1, sb);
         }

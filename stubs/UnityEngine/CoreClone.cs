@@ -45,7 +45,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(go.name, scene);
             copy.tag = go.tag;
-            copy.layer = go.layer;
             copy.activeFlag = go.activeFlag;
             map[go] = copy;
             Transform t = copy.transform, src = go.transform;

@@ -263,6 +263,7 @@ namespace UnityEngine
             Each(live, "Update");
             RunCoroutines();
             Each(Live(), "LateUpdate");
+            GUI.texts.Clear();
             Each(Live(), "OnGUI");
             foreach (var d in destroyQueue.Where(d => d.Key <= Time.time + 1e-4f).ToList())
             {
@@ -304,7 +305,6 @@ namespace UnityEngine
             foreach (var d in destroyQueue.ToList()) if (d.Value == null) destroyQueue.Remove(d);
             if (!levels.ContainsKey(level)) levels[level] = levels.Count;
             Application.loadedLevelName = level;
-            Application.loadedLevel = levels[level];
             List<GameObject> built = ViewFile.Build(ViewFile.ScenePath(level), true);
             foreach (GameObject go in built) Activated(go);
             foreach (GameObject go in roots.ToList()) foreach (Transform t in go.transform.Tree().ToList()) Send(t.gameObject, "OnLevelWasLoaded", levels[level], true);

@@ -57,7 +57,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeFlag = true, inScene, keep;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, !Engine.buildingTemplate) { }
@@ -188,7 +187,6 @@ namespace UnityEngine
                     Engine.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && owner.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

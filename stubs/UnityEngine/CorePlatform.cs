@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum SystemLanguage { English, Spanish, Japanese, Unknown }
+    public enum SystemLanguage { English, Spanish }
 
     public static class Application
     {
@@ -15,7 +15,6 @@ namespace UnityEngine
         public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static string loadedLevelName { get; internal set; } = "";
-        public static int loadedLevel { get; internal set; }
         /// <summary>Loads the scene at the end of this frame, as the engine does.</summary>
         public static void LoadLevel(string name) { Engine.pendingLevel = name; }
     }
@@ -49,7 +48,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static bool held, down, up;
-        internal static Vector3 pointer;
+        internal static Vector3 pointer, pressPosition;
         internal static readonly List<Touch> touchList = new List<Touch>();
         public static Vector3 mousePosition { get { return pointer; } }
         public static bool GetMouseButton(int button) { return button == 0 && held; }
@@ -90,6 +89,12 @@ namespace UnityEngine
                 Camera[] all = Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c.enabled).ToArray();
                 return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
             }
+        }
+        /// <summary>The camera that sees an object: the first above it, or the main one.</summary>
+        internal static Camera Above(Transform t)
+        {
+            for (; t != null; t = t.parent) if (t.camera != null) return t.camera;
+            return main;
         }
         /// <summary>Orthographic mapping: the screen's half height spans orthographicSize world units.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 p)

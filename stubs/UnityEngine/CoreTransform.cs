@@ -13,8 +13,9 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-        public void SetParent(Transform p, bool worldPositionStays)
+        // A new parent keeps the world position, rotation and scale.
+        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        void SetParent(Transform p)
         {
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
@@ -25,13 +26,10 @@ namespace UnityEngine
             if (p != null) p.children.Add(this);
             else if (gameObject.inScene) Engine.roots.Add(gameObject);
             if (p != null && p.gameObject.inScene != gameObject.inScene) Engine.SetInScene(gameObject, p.gameObject.inScene);
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+            localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             bool isActive = gameObject.activeInHierarchy;
             if (!wasActive && isActive) Engine.Activated(gameObject);
             else if (wasActive && !isActive) Engine.Deactivated(gameObject);

@@ -1,4 +1,5 @@
-// Stands in for the Unity 4 engine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin). Nothing is drawn.
+// Stands in for the Unity 4 engine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin). Nothing is drawn; the texts
+// of the last OnGUI pass are kept for the player's show.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,17 +10,18 @@ namespace UnityEngine
         public static GUISkin skin { get => s ??= new GUISkin(); set => s = value; }
         public static int depth;
         public static Color color = Color.white;
-        public static void Box(Rect position, string text, GUIStyle style = null) { }
-        public static void Label(Rect position, string text, GUIStyle style = null) { }
+        internal static readonly List<string> texts = new List<string>();
+        public static void Box(Rect position, string text, GUIStyle style = null) { texts.Add(text); }
+        public static void Label(Rect position, string text, GUIStyle style = null) { texts.Add(text); }
         public static void Label(Rect position, Texture image, GUIStyle style = null) { }
 
-        // True in the frame the left button is released over the rect (GUI y runs down from the top).
+        // True in the frame the left button is released over the rect when it was also pressed there (GUI y runs down).
         public static bool Button(Rect position, string text)
         {
-            if (!Input.GetMouseButtonUp(0)) return false;
-            Vector3 m = Input.mousePosition;
-            return position.Contains(new Vector2(m.x, Screen.height - m.y));
+            texts.Add(text);
+            return Input.GetMouseButtonUp(0) && Inside(position, Input.pressPosition) && Inside(position, Input.mousePosition);
         }
+        static bool Inside(Rect r, Vector3 m) { return r.Contains(new Vector2(m.x, Screen.height - m.y)); }
     }
 
     public static class GUILayout
@@ -29,7 +31,7 @@ namespace UnityEngine
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void EndVertical() { }
         public static void FlexibleSpace() { }
-        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) { GUI.texts.Add(text); }
         public static GUILayoutOption Width(float width) => new GUILayoutOption();
     }
 

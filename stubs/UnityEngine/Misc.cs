@@ -1,4 +1,4 @@
-// Stands in for the Unity 4 engine's Debug log (written to standard error), SystemInfo and Profiler.
+// Stands in for the Unity 4 engine's Debug log (written to standard error) and build switch, SystemInfo and Profiler.
 using System;
 using System.Globalization;
 
@@ -6,6 +6,8 @@ namespace UnityEngine
 {
     public static class Debug
     {
+        /// <summary>A development build: the player's --debug.</summary>
+        public static bool isDebugBuild { get; internal set; }
         static void Write(string prefix, object message) =>
             Console.Error.WriteLine(prefix + (message == null ? "Null" : Convert.ToString(message, CultureInfo.InvariantCulture)));
         public static void Log(object message, Object context = null) => Write("", message);

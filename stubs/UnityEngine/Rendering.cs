@@ -69,5 +69,6 @@ namespace UnityEngine
             start = Time.time;
         }
         public bool IsPlaying(string name) => playing != null && playing.name == name && Time.time < start + playing.length;
+        internal string playingName => playing != null && IsPlaying(playing.name) ? playing.name : null;
     }
 }

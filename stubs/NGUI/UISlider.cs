@@ -23,10 +23,8 @@ public class UISlider : MonoBehaviour
 
 	void UpdateDrag()
 	{
-		Collider col = collider;
-		Camera cam = Camera.Above(transform);
-		Vector3 at = cam == null ? Input.mousePosition : cam.ScreenToWorldPoint(Input.mousePosition);
-		col.Box(out Vector3 min, out Vector3 max);
+		Vector3 at = Camera.ToWorld(transform, Input.mousePosition);
+		collider.Box(out Vector3 min, out Vector3 max);
 		Set((at.x - min.x) / (max.x - min.x), false);
 	}
 

@@ -119,8 +119,7 @@ namespace UnityEngine
             {
                 Collider c = g.GetComponent<Collider>();
                 if (c == null || !c.enabled) continue;
-                Camera cam = Camera.Above(g.transform);
-                if (c.Contains(cam == null ? screen : cam.ScreenToWorldPoint(screen))) hit = g;
+                if (c.Contains(Camera.ToWorld(g.transform, screen))) hit = g;
             }
             return hit;
         }

@@ -90,11 +90,13 @@ namespace UnityEngine
                 return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
             }
         }
-        /// <summary>The camera that sees an object: the first above it, or the main one.</summary>
-        internal static Camera Above(Transform t)
+        /// <summary>A screen point in the world of an object, through the camera above it (or the main one).</summary>
+        internal static Vector3 ToWorld(Transform seen, Vector3 screen)
         {
-            for (; t != null; t = t.parent) if (t.camera != null) return t.camera;
-            return main;
+            Camera cam = null;
+            for (Transform t = seen; t != null && cam == null; t = t.parent) cam = t.camera;
+            if (cam == null) cam = main;
+            return cam == null ? screen : cam.ScreenToWorldPoint(screen);
         }
         /// <summary>Orthographic mapping: the screen's half height spans orthographicSize world units.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 p)

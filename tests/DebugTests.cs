@@ -10,9 +10,9 @@ public class DebugTests
     // summon intro (7.33 s).
     const string ToBattle = "wait 1; tap MissionButton; wait 1; tap 000Amber Plain; wait 1; tap 0001; wait 1; tap GoButton; wait 5; tap BattleButton; wait 12.33; ";
 
-    static string Debug(GamePlayer game, string commands)
+    static string Debug(GamePlayer game, string commands, string folder = null)
     {
-        string screen = game.Run("wait 0.2; " + commands, "debug");
+        string screen = game.Run("wait 0.2; " + commands, "debug", folder: folder);
         Assert.DoesNotContain("Exception", game.Err);
         return screen;
     }
@@ -26,7 +26,7 @@ public class DebugTests
     }
 
     [Fact]
-    public void ShowsProgressAndInstantiatesTheBundleMainAsset()
+    public void ShowsProgressAndInstantiatesTheBundleMainAssetOrWithNoBundleNothing()
     {
         using var game = new GamePlayer();
         game.WriteSave("DF-001 - - - - - - - - - -", "DF-001", 3, 450, 5);
@@ -34,6 +34,11 @@ public class DebugTests
         Assert.Contains("MissionLabel \"5\"", s);
         Assert.Contains("LevelLabel \"3\"", s);
         Assert.Contains("\nBundleCreature(Clone) <BundleCreature>", s);
+        // Started from a folder whose Assets hold no StreamingAssets, the bundle's file can't be read.
+        string folder = Path.Combine(game.Data, "project", "Assets");
+        Directory.CreateDirectory(folder);
+        foreach (string part in new[] { "Scenes", "Resources" }) Directory.CreateSymbolicLink(Path.Combine(folder, part), Path.Combine(GamePlayer.Repo(), "Assets", part));
+        Assert.DoesNotContain("BundleCreature", Debug(game, "show", Path.GetDirectoryName(folder)));
     }
 
     [Fact]
@@ -56,6 +61,8 @@ public class DebugTests
     public void EncodeSavesAndDecodeLoadsTheSaveBack()
     {
         using var game = new GamePlayer();
+        // Decode before any save loads nothing.
+        Assert.Contains("MissionLabel \"0\"", Debug(game, "press 100 805; release; show"));
         game.WriteSave("DF-001 - - - - - - - - - -", "DF-001", 1, 0, 5);
         // GUI y runs down from the top: Encode spans 5..105, Decode 105..205 (screen y 910 and 805 from the bottom).
         // A press elsewhere released over Encode is no click.

@@ -6,10 +6,10 @@ public sealed class GamePlayer : IDisposable
     public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public string Err = "";
 
-    public string Run(string commands, string scene = null, string lang = null, bool debug = false)
+    public string Run(string commands, string scene = null, string lang = null, bool debug = false, string folder = null)
     {
         string dll = Path.Combine(AppContext.BaseDirectory, "Game.dll");
-        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Repo(), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = folder ?? Repo(), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
         foreach (string a in new[] { dll, "--data", Data }) info.ArgumentList.Add(a);
         if (scene != null) { info.ArgumentList.Add("--scene"); info.ArgumentList.Add(scene); }
         if (debug) info.ArgumentList.Add("--debug");
@@ -43,7 +43,7 @@ public sealed class GamePlayer : IDisposable
         File.WriteAllBytes(Path.Combine(Data, "00.dat"), ExternalCacheSystem.EncryptBytes(System.Text.Encoding.UTF8.GetBytes(json)));
     }
 
-    static string Repo([System.Runtime.CompilerServices.CallerFilePath] string file = "") => Path.GetDirectoryName(Path.GetDirectoryName(file));
+    internal static string Repo([System.Runtime.CompilerServices.CallerFilePath] string file = "") => Path.GetDirectoryName(Path.GetDirectoryName(file));
 
     public void Dispose()
     {

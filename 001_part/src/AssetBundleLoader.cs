@@ -52,12 +52,22 @@ public class AssetBundleLoader : MonoBehaviour {
 
 		yield return www;
 		
+		if (www.error != null) {
+			state = AB_STATE.ERROR;
+			www.Dispose();
+			yield break;
+		}
+		
 		Debug.Log ("Loaded " + url);
 		
 		AssetBundle assetBundle = www.assetBundle;
 		GameObject obj = (GameObject)Instantiate(assetBundle.mainAsset);
 		
 		Debug.Log (obj);
+		
+		assetBundle.Unload(false);
+		www.Dispose();
+		state = AB_STATE.FINISH;
 	}
 
 }

@@ -45,7 +45,7 @@ public class BGAnimation : MonoBehaviour
 	private void SetBGPosition (GameObject inObj, GameObject outObj)
 	{
 		Vector3 pos = inObj.transform.localPosition;
-		float outX = defaultScale.x - pos.x;
+		float outX = pos.x + defaultScale.x;
 		CustomTransform.setPosition (outObj, outX, defaultPosition.y, defaultPosition.z);
 	}
 }

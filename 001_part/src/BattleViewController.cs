@@ -323,7 +323,7 @@ public class BattleViewController : MonoBehaviour {
                 if (mEnemyList[nowEnemyIndex].GetComponent<EnemyController>().mEnemy.mNowHp <= 0) {
                     DefeatEnemy();
                     return;
-                } else if (mPlayer.mNowHp < 0) {
+                } else if (mPlayer.mNowHp <= 0) {
                     OnLose();
                     return;
                 } else {

@@ -123,7 +123,7 @@ public class CommonController : MonoBehaviour {
             vis = View2D;
             notvis = View3D;
         }else{
-            SceneManager.Instance.dimensionType = SceneManager.SCENE_DIMENSION._2D;
+            SceneManager.Instance.dimensionType = SceneManager.SCENE_DIMENSION._3D;
             vis = View3D;
             notvis = View2D;
         }

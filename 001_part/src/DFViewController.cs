@@ -29,6 +29,7 @@ public class DFViewController : MonoBehaviour {
 	public GameObject mDFButtonsPrefab;
 	public GameObject mDFEffectPrefab;
 	public GameObject mDFEffect;
+	public GameObject mDFBeforeEffectPrefab;
 	public GameObject mDFBeforeEffect;
 	public GameObject mDFNabiObj;
 	public GameObject mDFBG;
@@ -55,6 +56,10 @@ public class DFViewController : MonoBehaviour {
 		//デジクロス候補リスト初期化
 		Destroy (mDFDragPanel);
 		Destroy (mDFEffect);
+		Destroy (mDFBeforeEffect);
+		foreach (GameObject cutIn in mDFDigimonList) {
+			Destroy (cutIn);
+		}
 		mDFDigimonList.Clear();
 
 		//デジフュージョンリスト初期化
@@ -133,7 +138,7 @@ public class DFViewController : MonoBehaviour {
 		mDFEffect = Instantiate (mDFEffectPrefab) as GameObject;
 		CustomTransform.setTranslateObject (this.gameObject.transform.parent.gameObject, mDFEffect);
 		mDFEffect.SetActive (false);
-		mDFBeforeEffect = Instantiate (mDFBeforeEffect) as GameObject;
+		mDFBeforeEffect = Instantiate (mDFBeforeEffectPrefab) as GameObject;
 		CustomTransform.setTranslateObject (this.gameObject.transform.parent.gameObject, mDFBeforeEffect);
 		mDFBeforeEffect.SetActive (false);
 		mDFNabiObj.SetActive (false);

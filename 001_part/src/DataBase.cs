@@ -1131,11 +1131,11 @@ public class HexagonDifficultyData
     mMaxApparance = int.Parse (aStr [1]);
     mPosMin = int.Parse (aStr [2]);
     mPosMax = int.Parse (aStr [3]);
-    mLostTime = float.Parse (aStr [4]);
+    mLostTime = float.Parse (aStr [4], System.Globalization.CultureInfo.InvariantCulture);
     mMoveFlg = bool.Parse (aStr [5]);
     mMovePosMin = int.Parse (aStr [6]);
     mMovePosMax = int.Parse (aStr [7]);
-    mMoveSpeed = float.Parse (aStr [8]);
+    mMoveSpeed = float.Parse (aStr [8], System.Globalization.CultureInfo.InvariantCulture);
   }
 }
 

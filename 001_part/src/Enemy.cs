@@ -8,7 +8,7 @@ public class Enemy
 		mId = aStr [0];
 		mMaxHp = int.Parse (aStr [1]);
 		mNowHp = mMaxHp;
-		mAttackTime = float.Parse (aStr [2]);
+		mAttackTime = float.Parse (aStr [2], System.Globalization.CultureInfo.InvariantCulture);
 		mNowAttackTime = mAttackTime;
 		mATK = int.Parse (aStr [3]);
 	}

@@ -59,6 +59,9 @@ public static class GameData {
 	{
 		//セーブされたデータをデシリアル化し、戻します。
 		var bytes = ExternalCacheSystem.CacheLoad("00", CacheType.dat);
+		if (bytes == null) {
+			return;
+		}
 		bytes = ExternalCacheSystem.DecryptBytes(bytes);
 
 		string xml = UTF8ByteArrayToString(bytes);

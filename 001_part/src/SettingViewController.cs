@@ -203,6 +203,11 @@ public class SettingViewController : MonoBehaviour
 
             isClicked = true;
 
+            if (state == SETTING_STATE.SETTING)
+            {
+                OffSettingVolume();
+            }
+
             state = SETTING_STATE.SELECT;
 
             JogDialTest.sArrayIndex = Buttons.Count - 1;

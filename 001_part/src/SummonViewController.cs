@@ -287,9 +287,9 @@ public class SummonViewController : MonoBehaviour
             {
                 foreach (Material m in r.materials)
                 {
-                    Log.d(r.name + " shader " + r.material.shader.name);
+                    Log.d(r.name + " shader " + m.shader.name);
 
-                    Shader baseshader = Shader.Find(r.material.shader.name);
+                    Shader baseshader = Shader.Find(m.shader.name);
                     baseshaderList.Add(baseshader);
                 }
             }

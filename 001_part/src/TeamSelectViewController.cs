@@ -226,7 +226,6 @@ public class TeamSelectViewController : MonoBehaviour {
             SystemData.Instance.p_DeckData.ClearDeckOnce(SystemData.Instance.p_SelectDeckIndex);
             GameData.Save();
             StartCoroutine(MoveMain());
-            isClicked = false;
         }
     }
 

@@ -328,7 +328,7 @@ public class WinViewController : MonoBehaviour
 					isFinishedExpBar = true;
 				}
 				
-				if (tmpExp >= LevelDataList [tmpLevel - 1].needEXP) {
+				while (level < Const.MAX_LEVEL && tmpExp >= LevelDataList [tmpLevel - 1].needEXP) {
 					decExp = LevelDataList [tmpLevel - 1].needEXP;
 					tmpLevel++;
 					isLevelUp = true;
@@ -513,8 +513,11 @@ public class WinViewController : MonoBehaviour
 	/// </summary>
 	public void OnRetryButton ()
 	{
-		SoundManager.Instance.PlaySE (SoundData.SE_ENTER);
-		StartCoroutine (Retry ());
+		if (!isClick) {
+			isClick = true;
+			SoundManager.Instance.PlaySE (SoundData.SE_ENTER);
+			StartCoroutine (Retry ());
+		}
 	}
 
 	/// <summary>

@@ -313,6 +313,7 @@ public class WorldController: MonoBehaviour {
             this.timecount();
         }
 				if(this.limitsecound==0){
+					this.limitsecound=(-1);
 					this.hiddenPointer();
 					if(this.checkResult){
 						this.summon.SendMessage("OnSummonFlg");

@@ -53,7 +53,7 @@ public static class Const
 			SCREEN_HEIGHT = (int)(640 * ASPECT);
 		}
 		// for : LGL21 f-06d >= 1.7f
-		else if( ASPECT > 1.7f ) {
+		else if( ASPECT >= 1.7f ) {
 			SCREEN_WIDTH  = 640;
 			SCREEN_HEIGHT = 1136;
 			// for : Nexus 5

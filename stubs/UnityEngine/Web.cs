@@ -9,13 +9,13 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         static readonly List<Task> running = new List<Task>();
         volatile bool done;
         byte[] data;
-        string error, file;
+        string file;
         AssetBundle bundle;
 
         public WWW(string url) : this(url, null, null) { }
@@ -65,6 +65,10 @@ namespace UnityEngine
 
         public override bool keepWaiting => !done;
 
+        public string error { get; private set; }
+
+        public void Dispose() { data = null; bundle = null; }
+
         public AssetBundle assetBundle
         {
             get
@@ -82,5 +86,8 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         public Object mainAsset { get; internal set; }
+
+        // Frees the bundle; what was instantiated from it stays.
+        public void Unload(bool unloadAllLoadedObjects) { mainAsset = null; }
     }
 }

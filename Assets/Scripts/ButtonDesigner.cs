@@ -25,7 +25,7 @@ public class ButtonDesigner : MonoBehaviour {
 	}
 
 	private void SendButtonEvent(){
-		SoundManager.Instance.PlaySE(1);
+		SoundManager.Instance.PlaySE(SoundData.SE_ENTER);
 		Log.d (MoveScene);
 		SceneManager.Instance.GoToScene(MoveScene,MoveParts,MoveParam);
 	}

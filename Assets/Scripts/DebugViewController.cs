@@ -72,10 +72,10 @@ public class DebugViewController : MonoBehaviour {
 
     void OnCheatButton()
     {
-        SystemData.Instance.p_PlayerLevel = 8;
-        SystemData.Instance.p_PlayerEXP = 73938;
+        SystemData.Instance.p_PlayerLevel = Const.MAX_LEVEL;
+        SystemData.Instance.p_PlayerEXP = Const.MAX_EXP;
 
-        SystemData.Instance.p_PlayerMission = 69;
+        SystemData.Instance.p_PlayerMission = Const.MAX_MISSION + 1;
 
         SystemData.Instance.p_TutorialFlg = false;
 

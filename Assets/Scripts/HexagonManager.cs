@@ -32,10 +32,10 @@ public class HexagonManager : MonoBehaviour
 		mPositons [1] = new Vector3(-marginWigth +mSpriteWidth * 1.5f, mSpriteWidth+ marginHeight, posZ);
 		mPositons [2] = new Vector3(-marginWigth +mSpriteWidth * 2.5f, mSpriteWidth+ marginHeight, posZ);
 		mPositons [3] = new Vector3(-marginWigth +mSpriteWidth * 3.5f, mSpriteWidth+ marginHeight, posZ);
-		mPositons [4] = new Vector3(-marginWigth +mSpriteWidth * 0.5f, 100, posZ);
-		mPositons [5] = new Vector3(-marginWigth +mSpriteWidth * 1.5f, 100, posZ);
-		mPositons [6] = new Vector3(-marginWigth +mSpriteWidth * 2.5f, 100, posZ);
-		mPositons [7] = new Vector3(-marginWigth +mSpriteWidth * 3.5f, 100, posZ);
+		mPositons [4] = new Vector3(-marginWigth +mSpriteWidth * 0.5f, marginHeight, posZ);
+		mPositons [5] = new Vector3(-marginWigth +mSpriteWidth * 1.5f, marginHeight, posZ);
+		mPositons [6] = new Vector3(-marginWigth +mSpriteWidth * 2.5f, marginHeight, posZ);
+		mPositons [7] = new Vector3(-marginWigth +mSpriteWidth * 3.5f, marginHeight, posZ);
 		mPositons [8] = new Vector3(-marginWigth +mSpriteWidth * 0.5f, -mSpriteWidth+ marginHeight, posZ);
 		mPositons [9] = new Vector3(-marginWigth +mSpriteWidth * 1.5f, -mSpriteWidth+ marginHeight, posZ);
 		mPositons [10] = new Vector3(-marginWigth+mSpriteWidth * 2.5f, -mSpriteWidth+ marginHeight, posZ);

@@ -31,7 +31,7 @@ public class JogCollision : MonoBehaviour {
                     JogDialTest.sNowPos = nowPos;
                     JogDialTest.sTurnflag = true;
                     JogIndexControl();
-                    SoundManager.Instance.PlaySE(0);
+                    SoundManager.Instance.PlaySE(SoundData.SE_JOG);
                 }
             }
             Log.d(nowPos + " Now");

@@ -1,22 +1,20 @@
 using UnityEngine;
-using System;
 using System.Collections;
 
 
-[System.SerializableAttribute()]
 public class WorldController: MonoBehaviour {
     public bool debug=false;
-    public UnityEngine.GUISkin DebugSkin=null;
-    public UnityEngine.GUIStyle DebugStyle=null;
-    public UnityEngine.Texture DebugBgImage=null;
+    public GUISkin DebugSkin=null;
+    public GUIStyle DebugStyle=null;
+    public Texture DebugBgImage=null;
     public int workx=-1000;
     public int worky=-1000;
-    public float inch_mm=1f * 25.4F;
-    public float real_card_width_mm=1f * 54.0F;
-    public float real_card_height_mm=1f * 84.5F;
-    public float real_touch_width_mm=1f * 38.5F;
-    public float real_touch_height_mm=1f * 29.0F;
-    public float real_cc_height_mm=1f * 14.5F;
+    public float inch_mm=25.4F;
+    public float real_card_width_mm=54.0F;
+    public float real_card_height_mm=84.5F;
+    public float real_touch_width_mm=38.5F;
+    public float real_touch_height_mm=29.0F;
+    public float real_cc_height_mm=14.5F;
     public float adjustment_card=0;
     public int base_width=480;
     public int base_height=800;
@@ -25,20 +23,20 @@ public class WorldController: MonoBehaviour {
 
     //まず、以下の数値を変更しないで、ディスプレイの実際の解像度になるためのadjustmentを定義します
     public float screen_dpi=0.0F;
-    public UnityEngine.GameObject MainCamera=null;
+    public GameObject MainCamera=null;
     public float adjustment=0.0F;
     public float adjustmentx=0.0F;
     public float adjustmenty=0.0F;
-    public UnityEngine.GameObject World=null;
+    public GameObject World=null;
     public int world_x=0;
     public int world_y=0;
 
-    public UnityEngine.GameObject BackGround=null;
+    public GameObject BackGround=null;
     public float bg_scale_x=0.0F;
     public float bg_scale_y=0.0F;
     public float bg_scale_z=0.0F;
-    public UnityEngine.GameObject Object_rate10=null;
-    public UnityEngine.GameObject TouchArea=null;
+    public GameObject Object_rate10=null;
+    public GameObject TouchArea=null;
     public float ta_scale_x=0.0F;
     public float ta_scale_y=0.0F;
     public float ta_scale_z=0.0F;
@@ -47,29 +45,29 @@ public class WorldController: MonoBehaviour {
     public float ta_ru_x=0.0F;
     public float ta_ru_y=0.0F;
 
-    public UnityEngine.GameObject[] touchpointer=null;
-    public UnityEngine.GameObject[] checkpointer=null;
+    public GameObject[] touchpointer=null;
+    public GameObject[] checkpointer=null;
     public int touch_count=0;
     public int count=0;
-    public UnityEngine.GameObject CardArea=null;
+    public GameObject CardArea=null;
     public int touchx=0;
     public int touchy=0;
     public bool mark_view=false;
     public float mark_scale_x=0.0F;
     public float mark_scale_y=0.0F;
-    public UnityEngine.GameObject digimonloader=null;
+    public GameObject digimonloader=null;
     public string loader_iamge="iphone";
-    public UnityEngine.Texture digimonloaderTexture=null;
+    public Texture digimonloaderTexture=null;
     public int digimonloaderTexture_w=640;
     public int digimonloaderTexture_h=960;
     public int digimonloader_maxmove=0;
     public bool maxmovedFlag=false;
-    public UnityEngine.GameObject backimage=null;
+    public GameObject backimage=null;
     public bool inputFlag=false;
     public bool checkResult=false;
     public string saveindex=null;
     public string fixinput=null;
-    public System.Collections.Hashtable touchindex=new Hashtable();
+    public Hashtable touchindex=new Hashtable();
     public string[] stringlist=new string[]{
 			"①\nカードをセットしよう",
 			"②「ＤＦ」のボタンを押しながら、\nボタンを叩け",
@@ -80,33 +78,33 @@ public class WorldController: MonoBehaviour {
     public string[] NGUI_String;
     public int[] NGUI_Label_FontSize=new int[]{32, 32, 60, 60};
     public int NGUI_labelobj_num;
-    public UnityEngine.GameObject[] NGUI_labelobj=null;
+    public GameObject[] NGUI_labelobj=null;
 
     public UILabel[] NGUI_Label=null;
     public float flashcard=0.0F;
     public float flashngui_2=0.0F;
     public float flashngui_3=0.0F;
 
-    public UnityEngine.GameObject touchnumber=null;
+    public GameObject touchnumber=null;
     public UITexture numberTexture=null;
     public int labelwidth1=240;
     public string tagName="Scan";
-    public UnityEngine.GameObject summon=null;
+    public GameObject summon=null;
     public int countup=0;
     public int secound=0;
 
-    public int limitsecound=(-1);
+    public int limitsecound=-1;
 
     public WorldController() {
-        this.NGUI_String=new string[]{stringlist[(0)], stringlist[(1)], stringlist[(2)], stringlist[(4)]};
-        this.NGUI_labelobj_num=(((System.Array)(this.NGUI_String)).Length);
+        this.NGUI_String=new string[]{stringlist[0], stringlist[1], stringlist[2], stringlist[4]};
+        this.NGUI_labelobj_num=this.NGUI_String.Length;
     }
 
-    public virtual void  Start () {
+    public void Start () {
         Log.d("Controller.Start()");
-        this.screen_width = (float) (UnityEngine.Screen.width);
-        this.screen_height = (float) (UnityEngine.Screen.height);
-        this.screen_dpi = (float) (UnityEngine.Screen.dpi);
+        this.screen_width = (float) (Screen.width);
+        this.screen_height = (float) (Screen.height);
+        this.screen_dpi = Screen.dpi;
         //DPIを固定
         if (this.debug == true) {
             this.screen_width = 720;
@@ -145,8 +143,8 @@ public class WorldController: MonoBehaviour {
         this.bg_scale_z = this.screen_height;
         this.BackGround.transform.localScale = new Vector3(bg_scale_x, bg_scale_y, bg_scale_z);
         this.BackGround.renderer.material.mainTextureScale =
-						new UnityEngine.Vector2((this.bg_scale_x / 100), (this.bg_scale_z / 100));
-        UnityEngine.Color bgColor = this.BackGround.renderer.material.color;
+						new Vector2((this.bg_scale_x / 100), (this.bg_scale_z / 100));
+        Color bgColor = this.BackGround.renderer.material.color;
         bgColor.a = 0;
         this.BackGround.renderer.material.color = bgColor;
 				
@@ -154,12 +152,7 @@ public class WorldController: MonoBehaviour {
         this.ta_scale_x = ((int)(((real_touch_width_mm / inch_mm) * screen_dpi)));
         this.ta_scale_y = ((int)(((real_touch_height_mm / inch_mm) * screen_dpi)));
         this.ta_scale_z = 10;
-        Log.d((((("ta_scale_x,ta_scale_y,ta_scale_z = "
-					+ ta_scale_x)
-					+ ",")
-					+ ta_scale_y)
-					+ ",")
-					+ ta_scale_z);
+        Log.d("ta_scale_x,ta_scale_y,ta_scale_z = " + ta_scale_x + "," + ta_scale_y + "," + ta_scale_z);
 
         this.mark_scale_x = ((int)((this.ta_scale_x / 8.0F)));
         this.mark_scale_y = ((int)((this.ta_scale_y / 6.0F)));
@@ -167,51 +160,44 @@ public class WorldController: MonoBehaviour {
         this.ta_scale_y = (this.mark_scale_y * 6);
         this.TouchArea.transform.localScale = new Vector3(ta_scale_x, ta_scale_y, ta_scale_z);
         this.TouchArea.renderer.material.mainTextureScale = 
-						new UnityEngine.Vector2((this.ta_scale_x / 100), (this.ta_scale_y / 100));
-        UnityEngine.Color taColor = this.TouchArea.renderer.material.color;
+						new Vector2((this.ta_scale_x / 100), (this.ta_scale_y / 100));
+        Color taColor = this.TouchArea.renderer.material.color;
         taColor.a = 0;
         this.TouchArea.renderer.material.color = taColor;
         this.ta_ld_x = ((this.bg_scale_x - this.ta_scale_x) / 2.0F);
         this.ta_ld_y = ((this.bg_scale_z - this.ta_scale_y) / 2.0F);
         this.ta_ru_x = this.ta_ld_x + this.ta_scale_x;
         this.ta_ru_y = this.ta_ld_y + this.ta_scale_y;
-        Log.d((("ta_ld_x,ta_lu_y = "
-					+ this.ta_ld_x)
-					+ ",")
-					+ this.ta_ld_y);
-        Log.d((("ta_ru_x,ta_rd_y = "
-					+ this.ta_ru_x)
-					+ ",")
-					+ this.ta_ru_y);
+        Log.d("ta_ld_x,ta_lu_y = " + this.ta_ld_x + "," + this.ta_ld_y);
+        Log.d("ta_ru_x,ta_rd_y = " + this.ta_ru_x + "," + this.ta_ru_y);
 				
 				this.Object_rate10 = GameObject.Find("Object_rate10");
         this.initPointer();
         this.adjustment_card = ((int)(((this.real_cc_height_mm / this.inch_mm) * this.screen_dpi)));
 
-				this.CardArea = (GameObject)UnityEngine.Object.Instantiate(((GameObject)UnityEngine.Resources.Load("Prefabs/WorkMesh", typeof(UnityEngine.GameObject)))
+				this.CardArea = (GameObject)Instantiate(Resources.Load("Prefabs/WorkMesh", typeof(GameObject))
                         , new Vector3(0, (-this.adjustment_card * 10), -2), Quaternion.identity);
 
         this.CardArea.name = "CardArea";
         this.CardArea.tag = tagName;
-        this.CardArea.renderer.material.shader = UnityEngine.Shader.Find("Transparent/Diffuse");
+        this.CardArea.renderer.material.shader = Shader.Find("Transparent/Diffuse");
         Log.d("real_card_width_mm " + real_card_width_mm);
         Log.d("inch_mm " + inch_mm);
         Log.d("screen_dpi " + screen_dpi);
-        Log.d("Screen.dpi " + UnityEngine.Screen.dpi);
+        Log.d("Screen.dpi " + Screen.dpi);
         this.CardArea.transform.Rotate(90, 180, 0);
-        float SCALE_WIDTH = ((int)(((this.real_card_width_mm / this.inch_mm) * Const.SCREEN_DPI)));
-        this.CardArea.transform.localScale = new Vector3(SCALE_WIDTH, 1, ((int)(((this.real_card_height_mm / this.inch_mm) * Const.SCREEN_DPI))));
-        UnityEngine.Color cardColor = this.CardArea.renderer.material.color;
+        this.CardArea.transform.localScale = new Vector3(((int)(((this.real_card_width_mm / this.inch_mm) * Const.SCREEN_DPI))), 1, ((int)(((this.real_card_height_mm / this.inch_mm) * Const.SCREEN_DPI))));
+        Color cardColor = this.CardArea.renderer.material.color;
         cardColor.a = 0;
         this.CardArea.renderer.material.color = cardColor;
 				
-				this.digimonloaderTexture =(UnityEngine.Texture)UnityEngine.Object.Instantiate((UnityEngine.Resources.Load(("Images/" + this.loader_iamge))));
-        this.digimonloader = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)UnityEngine.Resources.Load("Prefabs/WorkMesh",typeof(UnityEngine.GameObject)), new Vector3(-3,0,-10),Quaternion.identity);
+				this.digimonloaderTexture =(Texture)Instantiate(Resources.Load("Images/" + this.loader_iamge));
+        this.digimonloader = (GameObject)Instantiate(Resources.Load("Prefabs/WorkMesh",typeof(GameObject)), new Vector3(-3,0,-10),Quaternion.identity);
         this.digimonloader.name = "digimonloader";
         this.digimonloader.tag = tagName;
-        this.digimonloader.renderer.material.shader = UnityEngine.Shader.Find("Transparent/Diffuse");
+        this.digimonloader.renderer.material.shader = Shader.Find("Transparent/Diffuse");
         this.digimonloader.renderer.material.mainTexture = digimonloaderTexture;
-        UnityEngine.Color loaderColor = this.digimonloader.renderer.material.color;
+        Color loaderColor = this.digimonloader.renderer.material.color;
         loaderColor.a = 1f;
         this.digimonloader.renderer.material.color = loaderColor;
         this.digimonloader.transform.Rotate(90, 180, 0);
@@ -223,24 +209,23 @@ public class WorldController: MonoBehaviour {
 
         this.summon = GameObject.Find("Summon");
         this.summon.SendMessage("SetCardTexturePos", this.CardArea.transform.position.y);
-        Vector3 texture_scale=this.CardArea.transform.localScale*Const.REAL_SCALE_WIDTH;
-        Log.d(texture_scale);
+        Log.d(this.CardArea.transform.localScale*Const.REAL_SCALE_WIDTH);
         Log.d("Const.REAL_SCALE_WIDTH "+Const.REAL_SCALE_WIDTH);
         this.summon.SendMessage("SetCardTextureScale", this.CardArea.transform.localScale * Const.REAL_SCALE_WIDTH);
         this.summon.SendMessage("HydeSummonUI");
         this.CardArea.transform.parent = Object_rate10.transform;
 				this.CardArea.SetActive(false);
-        this.DebugBgImage=(UnityEngine.Texture)UnityEngine.Object.Instantiate((UnityEngine.Resources.Load(("Images/black72x72"))));
+        this.DebugBgImage=(Texture)Instantiate(Resources.Load("Images/black72x72"));
     }
-    public virtual void  Update () {
+    public void Update () {
         int point_count = 0;
-        UnityEngine.Touch[] touchs=UnityEngine.Input.touches;
-        for (int i=0; i < ((System.Array)(touchs)).Length; i++) {
-            if ((touchs[(i)].phase != UnityEngine.TouchPhase.Canceled) && (touchs[(i)].phase != UnityEngine.TouchPhase.Ended)) {
+        Touch[] touchs=Input.touches;
+        for (int i=0; i < touchs.Length; i++) {
+            if ((touchs[i].phase != TouchPhase.Canceled) && (touchs[i].phase != TouchPhase.Ended)) {
                 point_count = (point_count + 1);
             }
         }
-        this.count = UnityEngine.Input.touchCount;
+        this.count = Input.touchCount;
         if (this.debug == true) {
             this.count=2;
         }
@@ -257,16 +242,16 @@ public class WorldController: MonoBehaviour {
 						if((this.inputFlag)&&(this.count>=2)){
 							this.mark_view = false;
 							if(this.debug==true){
-								UnityEngine.Vector3 mp=UnityEngine.Input.mousePosition;
+								Vector3 mp=Input.mousePosition;
 								this.touchx = ((int)(mp.x));
 								this.touchy = ((int)(mp.y));
-								if(UnityEngine.Input.GetMouseButtonDown(0)){
+								if(Input.GetMouseButtonDown(0)){
 									this.mark_view=true;
 								}
 							}else{
-								this.touchx = ((int)(UnityEngine.Input.GetTouch(1).position.x));
-								this.touchy = ((int)(UnityEngine.Input.GetTouch(1).position.y));
-								if(UnityEngine.Input.GetTouch(1).phase==TouchPhase.Began){
+								this.touchx = ((int)(Input.GetTouch(1).position.x));
+								this.touchy = ((int)(Input.GetTouch(1).position.y));
+								if(Input.GetTouch(1).phase==TouchPhase.Began){
 									this.mark_view=true;
 								}
 							}
@@ -277,7 +262,7 @@ public class WorldController: MonoBehaviour {
 								int index_x = ((int)(((this.workx - this.ta_ld_x) / this.mark_scale_x)));
 								int index_y = ((int)(((this.worky - this.ta_ld_y) / this.mark_scale_y)));
 								
-								Log.d(((("(index_x,index_y) = ("+ index_x)+ ",")+ index_y)+ ")");
+								Log.d("(index_x,index_y) = ("+ index_x+ ","+ index_y+ ")");
 								this.saveindex=this.saveindex+((string)this.touchindex[((index_x+"_")+index_y)]);
 								Log.d(this.saveindex);
 								if(this.touch_count==3){
@@ -296,7 +281,7 @@ public class WorldController: MonoBehaviour {
         }
         this.changeTouchImage((this.touch_count + 1));
     }
-    public virtual void  FixedUpdate () {
+    public void FixedUpdate () {
         if(this.inputFlag){
             if(this.summon!=null)
                 this.summon.SendMessage("ShowSummonUI");
@@ -313,7 +298,7 @@ public class WorldController: MonoBehaviour {
             this.timecount();
         }
 				if(this.limitsecound==0){
-					this.limitsecound=(-1);
+					this.limitsecound=-1;
 					this.hiddenPointer();
 					if(this.checkResult){
 						this.summon.SendMessage("OnSummonFlg");
@@ -324,18 +309,18 @@ public class WorldController: MonoBehaviour {
 				}
     }
 
-    public virtual void  OnGUI () {
+    public void OnGUI () {
         if(this.debug==true){
-            this.DebugSkin = UnityEngine.GUI.skin;
+            this.DebugSkin = GUI.skin;
             this.DebugStyle = DebugSkin.GetStyle("box");
             this.DebugStyle.fontSize = 12;
             this.DebugStyle.border.top=1;
             this.DebugStyle.border.right=1;
             this.DebugStyle.border.bottom=1;
             this.DebugStyle.border.left=1;
-            this.DebugStyle.normal.textColor=UnityEngine.Color.gray;
+            this.DebugStyle.normal.textColor=Color.gray;
             this.DebugStyle.normal.background = null;
-            UnityEngine.GUI.Box(new UnityEngine.Rect(0,(this.screen_height/2),(this.screen_width/2),(this.screen_height/2))
+            GUI.Box(new Rect(0,(this.screen_height/2),(this.screen_width/2),(this.screen_height/2))
 					,"            count : "
 					+ this.count
 					+ "\n"
@@ -409,70 +394,69 @@ public class WorldController: MonoBehaviour {
         }
     }
 
-		public virtual void  initPointer () {
+		public void initPointer () {
         this.touchpointer=new GameObject[]{null,null,null,null,null};
         this.checkpointer=new GameObject[]{null,null,null,null,null};
-        for (int i=0; i < ((System.Array)(this.touchpointer)).Length; i++) {
-						this.touchpointer[i]=(GameObject)UnityEngine.Object.Instantiate((UnityEngine.Resources.Load("Prefabs/touchpointer",typeof(UnityEngine.GameObject))),this.transform.position,UnityEngine.Quaternion.identity);
+        for (int i=0; i < this.touchpointer.Length; i++) {
+						this.touchpointer[i]=(GameObject)Instantiate(Resources.Load("Prefabs/touchpointer",typeof(GameObject)),this.transform.position,Quaternion.identity);
 						this.touchpointer[i].name="touchpointer_"+i;
 						this.touchpointer[i].transform.parent=Object_rate10.transform;
-						this.checkpointer[i]=(GameObject)UnityEngine.Object.Instantiate((UnityEngine.Resources.Load("Prefabs/touchpointer",typeof(UnityEngine.GameObject))),this.transform.position,UnityEngine.Quaternion.identity);
+						this.checkpointer[i]=(GameObject)Instantiate(Resources.Load("Prefabs/touchpointer",typeof(GameObject)),this.transform.position,Quaternion.identity);
 						this.checkpointer[i].name="checkpointer_"+i;
 						this.checkpointer[i].transform.parent=Object_rate10.transform;
         }
         this.hiddenPointer();
     }
 		
-    public virtual void  hiddenPointer () {
-        for (int i=0; i < ((System.Array)(this.touchpointer)).Length; i++) {
+    public void hiddenPointer () {
+        for (int i=0; i < this.touchpointer.Length; i++) {
             this.touchpointer[i].transform.position=new Vector3((-10000),(-10000),(-50));
             this.touchpointer[i].transform.localScale=new Vector3(this.mark_scale_x,this.mark_scale_y,this.touchpointer[i].transform.localScale.z);
-            UnityEngine.Color touchColor=this.touchpointer[i].renderer.material.color;
+            Color touchColor=this.touchpointer[i].renderer.material.color;
             touchColor.a=0.3f;
             this.touchpointer[i].renderer.material.color=touchColor;
             this.checkpointer[i].transform.position=new Vector3((-10000),(-10000),(-50));
             this.checkpointer[i].transform.localScale=new Vector3(this.mark_scale_x,this.mark_scale_y,this.checkpointer[i].transform.localScale.z);
-            UnityEngine.Color checkColor=this.checkpointer[i].renderer.material.color;
+            Color checkColor=this.checkpointer[i].renderer.material.color;
             checkColor.a=0;
             this.checkpointer[i].renderer.material.color=checkColor;
         }
         this.saveindex=string.Empty;
         this.touch_count=0;
     }
-    public virtual void  moveloader () {
+    public void moveloader () {
         if(this.digimonloader.transform.localPosition.y>(-this.digimonloader_maxmove)){
             this.digimonloader.transform.localPosition=new Vector3(this.digimonloader.transform.localPosition.x,(this.digimonloader.transform.localPosition.y-50),this.digimonloader.transform.localPosition.z);
         }else{
             this.digimonloader.transform.localPosition=new Vector3(this.digimonloader.transform.localPosition.x,(-this.digimonloader_maxmove),this.digimonloader.transform.localPosition.z);
             this.maxmovedFlag=true;
 						this.inputFlag=true;
-            UnityEngine.GameObject obj=this.digimonloader;
-            System.Collections.Hashtable ht= new System.Collections.Hashtable();
-            ht.Add("color", UnityEngine.Color.clear);
+            Hashtable ht= new Hashtable();
+            ht.Add("color", Color.clear);
             ht.Add("time", 1.0f);
-            iTween.ColorTo(obj,ht);
+            iTween.ColorTo(this.digimonloader,ht);
         }
     }
-    public virtual float flashSin (float workAngle) {
+    public float flashSin (float workAngle) {
         workAngle=(workAngle + 4);
         if(workAngle>=360)workAngle=0;
         return workAngle;
     }
-    public virtual float getSin (float angle) {
+    public float getSin (float angle) {
         if(angle==180||angle==360)return 0;
         if(angle==90)return 1;
         if(angle==270)return -1;
-        return UnityEngine.Mathf.Sin(angle * UnityEngine.Mathf.Deg2Rad);
+        return Mathf.Sin(angle * Mathf.Deg2Rad);
     }
-    public virtual void  timecount () {
+    public void timecount () {
         this.secound=(this.secound+1);
         this.limitsecound=(this.limitsecound-1);
-        if(this.limitsecound<0)this.limitsecound=(-1);
+        if(this.limitsecound<0)this.limitsecound=-1;
     }
-    public virtual void  changeTouchImage (int num) {
+    public void changeTouchImage (int num) {
         this.summon.SendMessage("ChangeTouchNo", num);
 		}
-    public virtual void  checkInputCode () {
+    public void checkInputCode () {
         this.inputFlag=false;
         this.fixinput=this.saveindex;
 				this.limitsecound=2;
@@ -490,7 +474,7 @@ public class WorldController: MonoBehaviour {
 				}
         this.hiddenPointer();
     }
-    public virtual void  Main () {
+    public void Main () {
         this.touchindex["0_5"] = "A";
         this.touchindex["1_5"] = "A";
         this.touchindex["2_5"] = "A";

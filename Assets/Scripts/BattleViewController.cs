@@ -487,7 +487,7 @@ public class BattleViewController : MonoBehaviour {
                 yield break;
             }
 
-            float perHp = (float)(defaultHP - damage * 0.1f * i) / mPlayer.mMaxHp;
+            float perHp = (defaultHP - damage * 0.1f * i) / mPlayer.mMaxHp;
             if (perHp < 0) {
                 perHp = 0;
             } else if (perHp > 1) {
@@ -655,7 +655,7 @@ public class BattleViewController : MonoBehaviour {
                 yield break;
             }
 
-            float perHp = (float)(defaultHP - damage * 0.1f * i) / mEnemyList[nowEnemyIndex].GetComponent<EnemyController>().mEnemy.mMaxHp;
+            float perHp = (defaultHP - damage * 0.1f * i) / mEnemyList[nowEnemyIndex].GetComponent<EnemyController>().mEnemy.mMaxHp;
             if (perHp < 0) {
                 perHp = 0;
             }
@@ -765,7 +765,7 @@ public class BattleViewController : MonoBehaviour {
                                 }
                             }
                             if (hexagon.mAttributeType < 3) {
-                                GameObject dfCharge = Instantiate(mDFChargeEffects[(int)hexagon.mAttributeType]) as GameObject;
+                                GameObject dfCharge = Instantiate(mDFChargeEffects[hexagon.mAttributeType]) as GameObject;
                                 mHexagonBtns[i].transform.parent.gameObject.setTranslateObject(dfCharge);
                                 dfCharge.transform.localPosition = mHexagonBtns[i].transform.localPosition;
                                 StartCoroutine(MoveDFChargeEffect(dfCharge, hexagon.mAttributeType));
@@ -1488,7 +1488,7 @@ public class BattleViewController : MonoBehaviour {
 
     private void skipEffectForDebug() {
         if (SystemData.Instance.m_bDebugFlag) {
-            if (battleState != BattleViewController.BATTLE_STATE.BATTLE && battleState != BattleViewController.BATTLE_STATE.DF) {
+            if (battleState != BATTLE_STATE.BATTLE && battleState != BATTLE_STATE.DF) {
                 if (skipRate > 0 && Input.GetMouseButton (0)) {
                     skipRate = 0;
                 }
@@ -1514,7 +1514,7 @@ public class BattleViewController : MonoBehaviour {
         Log.d("Loaded " + url);
 
         AssetBundle assetBundle = www.assetBundle;
-        GameObject obj = (GameObject)(UnityEngine.Object)Instantiate(assetBundle.mainAsset);
+        GameObject obj = (GameObject)Instantiate(assetBundle.mainAsset);
         float posX = obj.transform.position.x;
         float posY = -50f;
         float posZ = -400f;

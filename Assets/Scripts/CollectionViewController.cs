@@ -90,7 +90,7 @@ public class CollectionViewController : MonoBehaviour
 
                     if (mDigimonAllList[i].mId == data.mId)
                     {
-                        obj.name = (Buttons.Count).ToString("D3") + "_Collection";
+                        obj.name = Buttons.Count.ToString("D3") + "_Collection";
 
                         obj.GetComponent<UIButtonMessage>().target = this.gameObject;
                         obj.GetComponent<UIButtonMessage>().functionName = "OnDeckButton";
@@ -201,7 +201,7 @@ public class CollectionViewController : MonoBehaviour
         SystemData.Instance.RecordBackIndex(JogDialTest.sArrayIndex);
 
         //詳細に移動
-        SceneManager.Instance.GoToScene("collection", "detail", mDigimonHaveList[JogDialTest.sArrayIndex].mId.ToString());
+        SceneManager.Instance.GoToScene("collection", "detail", mDigimonHaveList[JogDialTest.sArrayIndex].mId);
 
     }
     private void OnBackButton(GameObject obj)

@@ -197,7 +197,7 @@ public class CommonController : MonoBehaviour {
         // panel by name.
         GameObject Target = MainPanel;
         int cnt = Target.transform.childCount; //子要素の数を取得
-        GameObject[] gameObjects = new UnityEngine.GameObject[cnt]; //子要素の数の要素を確保
+        GameObject[] gameObjects = new GameObject[cnt]; //子要素の数の要素を確保
         for (int i = 0; i < cnt; i++)
         {
             gameObjects[i] = Target.transform.GetChild(i).gameObject; //子要素の取得

@@ -34,7 +34,7 @@ public class MissionViewController : MonoBehaviour {
 			isClear = true;
 		}else{
 			missionId = SystemData.Instance.p_PlayerMission;
-			MissionData mData = DataBase.GetMissionData((missionId).ToString());
+			MissionData mData = DataBase.GetMissionData(missionId.ToString());
 			stageId = int.Parse(mData.mStageId);
 		}
 

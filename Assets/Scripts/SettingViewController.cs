@@ -147,7 +147,7 @@ public class SettingViewController : MonoBehaviour
 
             float val = settingObj.GetComponentInChildren<UISlider>().sliderValue;
 
-            JogDialTest.sArrayIndex = settingObj.GetComponent<VolumeSlider>().GetIndexByStep((float)val);
+            JogDialTest.sArrayIndex = settingObj.GetComponent<VolumeSlider>().GetIndexByStep(val);
             JogDialTest.sArrayLength = 6;
 
             buttonDesigner.GetComponent<UIButtonMessage>().target = this.gameObject;

@@ -62,7 +62,7 @@ public class TeamViewController : MonoBehaviour {
 		// デッキ初期化
 		if(!isInit)
 		{
-			GameObject deck = (GameObject)Instantiate(mDeckPrefab) as GameObject;
+			GameObject deck = Instantiate(mDeckPrefab) as GameObject;
 			CustomTransform.setTranslateObject( mDeckObj, deck );
 		}
 

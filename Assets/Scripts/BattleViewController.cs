@@ -126,11 +126,9 @@ public class BattleViewController : MonoBehaviour {
             mEnemyDecks.RemoveAt(0);
         }
 
-        GameObject fgm_1 = mEnemyDeckobj.transform.FindChild("Boss_base").gameObject;
-        mEnemyDecks.Add(fgm_1);
+        mEnemyDecks.Add(mEnemyDeckobj.transform.FindChild("Boss_base").gameObject);
 
-        GameObject fgm_2 = mEnemyDeckobj.transform.FindChild("Boss").gameObject; 
-        GameManager.Instance.ChangeBossIconSprite(fgm_2, enemyStatusList[enemyStatusList.Count - 1].enemyId);
+        GameManager.Instance.ChangeBossIconSprite(mEnemyDeckobj.transform.FindChild("Boss").gameObject, enemyStatusList[enemyStatusList.Count - 1].enemyId);
 
         for (int i = 0; i < maxEnemyNum; i++) {
             DigimonData dat = DataBase.GetDigimonData(enemyStatusList[i].enemyId);
@@ -1473,8 +1471,7 @@ public class BattleViewController : MonoBehaviour {
 
     private IEnumerator showGradeForDebug(string grade) {
         if (SystemData.Instance.m_bDebugFlag) {
-            GameObject tmpGrade;
-            tmpGrade = Instantiate(debugGradeLabel) as GameObject;
+            GameObject tmpGrade = Instantiate(debugGradeLabel) as GameObject;
             debugGradeLabel.transform.parent.gameObject.setTranslateObject(tmpGrade);
             tmpGrade.transform.localPosition = debugGradeLabel.transform.localPosition;
             tmpGrade.SetActive(true);

@@ -37,15 +37,13 @@ public static class ExternalCacheSystem
 	/// </summary>
 	public static byte[] CacheLoad (string name,CacheType type)
 	{
-		string path = string.Empty;
 		// For example, name "user" with SAVE gives persistentDataPath/user.SAVE.
-		path = Application.persistentDataPath + "/" + name + "." + System.Enum.GetName (typeof(CacheType), type);
+		string path = Application.persistentDataPath + "/" + name + "." + System.Enum.GetName (typeof(CacheType), type);
     Log.d(path);
 		// データがあるか確認
 		if (File.Exists (path)) {
 			// ファイルからバイナリデータを読み込み
-			byte[] data = File.ReadAllBytes (path);
-			return data;
+			return File.ReadAllBytes (path);
 		}
 		// Null means the file is absent, so callers must test for it before decrypting.
 		return null;
@@ -56,8 +54,7 @@ public static class ExternalCacheSystem
 	/// </summary>
 	public static void CacheSave (string name, byte[] data, CacheType type)
 	{
-		string path = string.Empty;
-		path = Application.persistentDataPath + "/" + name + "." + System.Enum.GetName (typeof(CacheType), type);
+		string path = Application.persistentDataPath + "/" + name + "." + System.Enum.GetName (typeof(CacheType), type);
 		// Creates the file or replaces it entirely; no backup is kept.
 		File.WriteAllBytes (path, data);
 	}
@@ -67,8 +64,7 @@ public static class ExternalCacheSystem
 	/// </summary>
 	public static bool CacheDataCheck (string name,CacheType type)
 	{
-		string path = string.Empty;
-		path = Application.persistentDataPath + "/" + name + "." + System.Enum.GetName (typeof(CacheType), type);
+		string path = Application.persistentDataPath + "/" + name + "." + System.Enum.GetName (typeof(CacheType), type);
     Log.d(path);
 		// データがあるか確認
 		return (File.Exists (path));
@@ -76,8 +72,7 @@ public static class ExternalCacheSystem
 
 	public static void CacheDelete (string name,CacheType type)
 	{
-		string path = string.Empty;
-		path = Application.persistentDataPath + "/" + name + "." + System.Enum.GetName (typeof(CacheType), type);
+		string path = Application.persistentDataPath + "/" + name + "." + System.Enum.GetName (typeof(CacheType), type);
 		// File.Delete does not throw when the file is already absent.
 		File.Delete (path);
 	}

@@ -457,9 +457,7 @@ public class JSONManager : MonoBehaviour {
     /// <returns>辞書ハッシュ</returns>
     private IDictionary DecodeJSON(string jsonString)
     {
-        IDictionary dic = (IDictionary)Json.Deserialize(jsonString);
-
-        return dic;
+        return (IDictionary)Json.Deserialize(jsonString);
     }
     /// <summary>
     /// JSONをハッシュから生成(シリアライズ)

@@ -103,8 +103,7 @@ public class MissionSelectViewController : MonoBehaviour {
 		{
 			tmpBtns[i].name = j.ToString("D3") + tmpBtns[i].name;
 			
-			UIPanel tmpPanel = tmpBtns[i].GetComponent<UIPanel>();
-			Destroy(tmpPanel);
+			Destroy(tmpBtns[i].GetComponent<UIPanel>());
 			
 			//アイコンを配置
 			CustomTransform.setTranslateObject ( UIGrid, tmpBtns[i] );

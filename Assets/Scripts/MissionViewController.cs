@@ -80,8 +80,7 @@ public class MissionViewController : MonoBehaviour {
 		{
 			tmpBtns[i].name = digi.ToString("D3") + tmpBtns[i].name;
 
-			Component panelRemove = tmpBtns[i].GetComponent<UIPanel>();
-			Destroy(panelRemove);
+			Destroy(tmpBtns[i].GetComponent<UIPanel>());
 			CustomTransform.setTranslateObject(this.UIGrid, tmpBtns[i]);
 			Buttons.Add(tmpBtns[i]);
 

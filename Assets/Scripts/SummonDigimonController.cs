@@ -29,8 +29,7 @@ public class SummonDigimonController : MonoBehaviour
 	/// </summary>
 	public void OnAction ()
 	{
-		int seed = Random.Range (0, 2);
-		if (seed > 0) {
+		if (Random.Range (0, 2) > 0) {
 			SoundManager.Instance.PlayVoice (0);
 		} else {
 			SoundManager.Instance.PlayVoice (1);

@@ -289,8 +289,7 @@ public class SummonViewController : MonoBehaviour
                 {
                     Log.d(r.name + " shader " + m.shader.name);
 
-                    Shader baseshader = Shader.Find(m.shader.name);
-                    baseshaderList.Add(baseshader);
+                    baseshaderList.Add(Shader.Find(m.shader.name));
                 }
             }
 

@@ -75,8 +75,7 @@ public class TeamDigifusionViewController : MonoBehaviour {
 
                 }
 
-                Component backbutton = button.GetComponent<UIImageButton>();
-                Destroy(backbutton);
+                Destroy(button.GetComponent<UIImageButton>());
 
                 Buttons.Add(button);
 
@@ -95,8 +94,7 @@ public class TeamDigifusionViewController : MonoBehaviour {
 
             button.name = sdata.digimonId;
             button.GetComponentInChildren<UILabel>().text = sdata.spName;
-            Component backbutton = button.GetComponent<UIImageButton>();
-            Destroy(backbutton);
+            Destroy(button.GetComponent<UIImageButton>());
 
 
             Buttons.Add(button);

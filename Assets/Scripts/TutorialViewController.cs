@@ -213,9 +213,7 @@ public class TutorialViewController : MonoBehaviour {
 		
 		YellowMenu.SetActive(false);
 		
-		TweenColor tween = MenuScreen.GetComponent<TweenColor>();
-		
-		tween.Play(true);
+		MenuScreen.GetComponent<TweenColor>().Play(true);
 		
 		while(MenuScreen.GetComponent<UISprite>().color != Color.black)
 		{
@@ -362,7 +360,7 @@ public class TutorialViewController : MonoBehaviour {
 		}
 		
 		MenuScreen.transform.parent.gameObject.SetActive(false);
-		BattleMenuScreen.transform.parent.gameObject.SetActive(true);;
+		BattleMenuScreen.transform.parent.gameObject.SetActive(true);
 		
 		BattleMenuScreen.GetComponent<UISprite>().spriteName = "Screen_Menu";
 		
@@ -636,8 +634,6 @@ public class TutorialViewController : MonoBehaviour {
 	// 攻撃エフェクト
 	private IEnumerator ShowEffectAnimation()
 	{
-		int index = 0;
-		
 		if(tapCount == 7)
 		{
 			for( int i = 0; i < BattleEffects.Count; i++)

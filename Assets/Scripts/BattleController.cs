@@ -78,8 +78,8 @@ public class BattleController : CommonController {
         };
         MakeHexagonData makeData = new MakeHexagonData(param);
 
-        Hashtable showerInfo = new Hashtable();
-        makeData.SetHexShapeAndColor(showerInfo);
+        Hashtable hexInfo = new Hashtable();
+        makeData.SetHexShapeAndColor(hexInfo);
         
     }
 

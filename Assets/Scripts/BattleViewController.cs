@@ -218,8 +218,8 @@ public class BattleViewController : MonoBehaviour {
                 GameObject dfbar = Instantiate(mDFBarPrefab) as GameObject;
                 dfbar.name = mDFBarPrefab.name + "_" + i;
                 mMainDeckList[i].transform.parent.gameObject.setTranslateObject(dfbar);
-                Vector3 comp = mMainDeckList[i].transform.localPosition;
-                dfbar.setPosition(comp.x, comp.y, comp.z);
+                Vector3 mainDeckPos = mMainDeckList[i].transform.localPosition;
+                dfbar.setPosition(mainDeckPos.x, mainDeckPos.y, mainDeckPos.z);
                 dfbar.addPositionY(-mMainDeckList[i].transform.localScale.y / 3f);
                 dfbar.addPositionZ(-1f);
                 mDFBarList.Add(dfbar);

@@ -55,20 +55,20 @@ public class CollectionDetailViewController : MonoBehaviour {
         mDetailATKLabel.GetComponent<UILabel>().text = mDigimonData.mAtk.ToString();
         mDetailDEFLabel.GetComponent<UILabel>().text = mDigimonData.mDef.ToString();
 
-        string mLableText = "×";
+        string dfLabelText = "×";
 
-        List<DigiFusionData> mSearchList = SystemData.Instance.SearchDigiFusionList(mDigimonData.mId);
+        List<DigiFusionData> fusionList = SystemData.Instance.SearchDigiFusionList(mDigimonData.mId);
 
         if (mDigimonData.mId == "DF-070")
         {
-            mLableText = "○";
+            dfLabelText = "○";
         }
-        else if (mSearchList.Count > 0)
+        else if (fusionList.Count > 0)
         {
-            mLableText = "○";
+            dfLabelText = "○";
         }
 
-        mDetailDFLabel.GetComponent<UILabel>().text = mLableText;
+        mDetailDFLabel.GetComponent<UILabel>().text = dfLabelText;
 
         if (!mDigimonData.mis3D) mDetail3DIconSprite.SetActive(false);
 

@@ -150,21 +150,21 @@ public class CollectionViewController : MonoBehaviour
                 {
                     CustomTransform.SetScaleCursor(Buttons, JogDialTest.sArrayIndex);
 
-                    Vector3 mTargetPosition;
+                    Vector3 targetPosition;
                     if (Buttons[JogDialTest.sArrayIndex].name == "BackButton")
                     {
-                        mTargetPosition = new Vector3(0, 0, 0);
+                        targetPosition = new Vector3(0, 0, 0);
                         buttonDesigner.GetComponent<UIButtonMessage>().functionName = "OnBackButton";
                     }
                     else
                     {
-                        mTargetPosition = new Vector3(0, -Buttons[JogDialTest.sArrayIndex].transform.localPosition.y, 0);
+                        targetPosition = new Vector3(0, -Buttons[JogDialTest.sArrayIndex].transform.localPosition.y, 0);
                         buttonDesigner.GetComponent<UIButtonMessage>().functionName = "OnDeckButton";
                     }
 
-                    Log.d("targetPos" + mTargetPosition);
+                    Log.d("targetPos" + targetPosition);
                     UIGrid_V.transform.parent.gameObject.GetComponent<SpringPanel>().enabled = true;
-                    UIGrid_V.transform.parent.gameObject.GetComponent<SpringPanel>().target = mTargetPosition;
+                    UIGrid_V.transform.parent.gameObject.GetComponent<SpringPanel>().target = targetPosition;
                 }
                 //ここまで========
 

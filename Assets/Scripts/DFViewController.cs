@@ -242,28 +242,27 @@ public class DFViewController : MonoBehaviour {
 	}
 
 	public void StartDFSpecial(){
-		GameObject mDFObj;
-		mDFObj = Instantiate (mCutInsPrefab)as GameObject;
-		GameManager.Instance.ChangeDetailSprite (mDFObj, spData.digimonId);
-		CustomTransform.setTranslateObject (mCutInsObj, mDFObj);
-		mDFDigimonList.Add (mDFObj);
+		GameObject cutIn = Instantiate (mCutInsPrefab)as GameObject;
+		GameManager.Instance.ChangeDetailSprite (cutIn, spData.digimonId);
+		CustomTransform.setTranslateObject (mCutInsObj, cutIn);
+		mDFDigimonList.Add (cutIn);
 
 		SystemData.Instance.p_DfAtk = spData.atk;
 		StartCoroutine (ShowDFEffect ());
 	}
 
 	public void StartDFCross(){
-		GameObject mDFObj;
+		GameObject cutIn;
 		foreach (string matId in dfData.mMaterialList) {
-			mDFObj = Instantiate (mCutInsPrefab)as GameObject;
-			GameManager.Instance.ChangeDetailSprite (mDFObj, matId);
-			CustomTransform.setTranslateObject (mCutInsObj, mDFObj);
-			mDFDigimonList.Add (mDFObj);
+			cutIn = Instantiate (mCutInsPrefab)as GameObject;
+			GameManager.Instance.ChangeDetailSprite (cutIn, matId);
+			CustomTransform.setTranslateObject (mCutInsObj, cutIn);
+			mDFDigimonList.Add (cutIn);
 		}
-		mDFObj = Instantiate (mCutInsPrefab)as GameObject;
-		GameManager.Instance.ChangeDetailSprite (mDFObj, dfData.mId);
-		CustomTransform.setTranslateObject (mCutInsObj, mDFObj);
-		mDFDigimonList.Add (mDFObj);
+		cutIn = Instantiate (mCutInsPrefab)as GameObject;
+		GameManager.Instance.ChangeDetailSprite (cutIn, dfData.mId);
+		CustomTransform.setTranslateObject (mCutInsObj, cutIn);
+		mDFDigimonList.Add (cutIn);
 
 		SystemData.Instance.p_DfAtk = dfData.atk;
 		StartCoroutine (ShowDFEffect ());

@@ -18,8 +18,8 @@ public class DamageNum : MonoBehaviour {
 		string strDamage = _damage.ToString ();
 		char[] charDamage = strDamage.ToCharArray ();
 		List<int> digit = new List<int> ();
-			foreach(char i in charDamage){
-			digit.Add(int.Parse(i.ToString()));
+			foreach(char c in charDamage){
+			digit.Add(int.Parse(c.ToString()));
 		}
 		int count = 0;
 

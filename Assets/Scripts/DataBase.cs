@@ -587,7 +587,7 @@ public class DataBase : MonoBehaviour
     // The difficulty level is matched as text, so the caller's string must equal the table's first
     // column exactly.
     TextAsset cTextAsset = LoadTextAsset ("HexagonDifficultyData");
-    HexagonDifficultyData mData = null;
+    HexagonDifficultyData cHexagonDifficultyData = null;
     
     if (cTextAsset) {
       StringReader reader = new StringReader (cTextAsset.text);
@@ -598,11 +598,11 @@ public class DataBase : MonoBehaviour
         // ","で区切ってリストに格納
         var _strArray = _line.Split (","[0]);
         if (_strArray [0] == level) {
-          mData = new HexagonDifficultyData (_strArray);          
+          cHexagonDifficultyData = new HexagonDifficultyData (_strArray);          
         }
       }
       reader.Close ();
-      return mData;
+      return cHexagonDifficultyData;
     }
     else {
       print ("error");
@@ -617,7 +617,7 @@ public class DataBase : MonoBehaviour
   {
     // Returns the tile-generation weights for one mission, or null when the mission has no row.
     TextAsset cTextAsset = LoadTextAsset ("MakeHexagonData");
-    MakeHexagonData mData = null;
+    MakeHexagonData cMakeHexagonData = null;
     
     if (cTextAsset) {
       StringReader reader = new StringReader (cTextAsset.text);
@@ -628,11 +628,11 @@ public class DataBase : MonoBehaviour
         // ","で区切ってリストに格納
         var _strArray = _line.Split (","[0]);
         if (_strArray [0] == missionId) {
-          mData = new MakeHexagonData (_strArray);          
+          cMakeHexagonData = new MakeHexagonData (_strArray);          
         }
       }
       reader.Close ();
-      return mData;
+      return cMakeHexagonData;
     }
     else {
       print ("error");
@@ -648,7 +648,7 @@ public class DataBase : MonoBehaviour
     // One DropData per mission; a mission without a row returns null, so callers must handle the
     // no-drop case.
     TextAsset cTextAsset = LoadTextAsset ("DropData");
-    DropData mData = null;
+    DropData cDropData = null;
     
     if (cTextAsset) {
       StringReader reader = new StringReader (cTextAsset.text);
@@ -659,11 +659,11 @@ public class DataBase : MonoBehaviour
         // ","で区切ってリストに格納
         var _strArray = _line.Split (","[0]);
         if (_strArray [0] == missionId) {
-          mData = new DropData (_strArray);          
+          cDropData = new DropData (_strArray);          
         }
       }
       reader.Close ();
-      return mData;
+      return cDropData;
     }
     else {
       print ("error");
@@ -679,7 +679,7 @@ public class DataBase : MonoBehaviour
     // The integer level is turned back into text for the comparison: 5 matches "5" but not "05" or
     // "5.0".
     TextAsset cTextAsset = LoadTextAsset ("EmblemData");
-    EmblemData mData = null;
+    EmblemData cEmblemData = null;
     
     if (cTextAsset) {
       StringReader reader = new StringReader (cTextAsset.text);
@@ -690,11 +690,11 @@ public class DataBase : MonoBehaviour
         // ","で区切ってリストに格納
         var _strArray = _line.Split (","[0]);
         if (_strArray [0] == level.ToString()) {
-          mData = new EmblemData (_strArray);          
+          cEmblemData = new EmblemData (_strArray);          
         }
       }
       reader.Close ();
-      return mData;
+      return cEmblemData;
     }
     else {
       print ("error");
@@ -709,7 +709,7 @@ public class DataBase : MonoBehaviour
   {
     // Returns the attribute flags for one mission, or null if the mission has no row.
     TextAsset cTextAsset = LoadTextAsset ("MissionAttributeData");
-    MissionAttributeData mData = null;
+    MissionAttributeData cMissionAttributeData = null;
     
     if (cTextAsset) {
       StringReader reader = new StringReader (cTextAsset.text);
@@ -720,11 +720,11 @@ public class DataBase : MonoBehaviour
         // ","で区切ってリストに格納
         var _strArray = _line.Split (","[0]);
         if (_strArray [0] == missionId) {
-          mData = new MissionAttributeData (_strArray);          
+          cMissionAttributeData = new MissionAttributeData (_strArray);          
         }
       }
       reader.Close ();
-      return mData;
+      return cMissionAttributeData;
     }
     else {
       print ("error");
@@ -740,7 +740,7 @@ public class DataBase : MonoBehaviour
     // Unlike the other getters, every data row is folded into one FirstGetData, keyed by its first
     // column.
     TextAsset cTextAsset = LoadTextAsset ("FirstGetData");
-    FirstGetData mData = new FirstGetData();
+    FirstGetData cFirstGetData = new FirstGetData();
     
     if (cTextAsset) {
       StringReader reader = new StringReader (cTextAsset.text);
@@ -751,10 +751,10 @@ public class DataBase : MonoBehaviour
         // ","で区切ってリストに格納
         var _strArray = _line.Split (","[0]);
         // A repeated key in a later row overwrites the earlier weight.
-        mData.SetData(_strArray);
+        cFirstGetData.SetData(_strArray);
       }
       reader.Close ();
-      return mData;
+      return cFirstGetData;
     }
     else {
       print ("error");

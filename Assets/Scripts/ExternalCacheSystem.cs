@@ -106,14 +106,14 @@ public static class ExternalCacheSystem
 	/// <param name="strBytes">bytes.</param>
 	public static byte[] DecryptBytes (byte[] strBytes)
 	{
-		RijndaelManaged encryptor = new RijndaelManaged ();
+		RijndaelManaged decryptor = new RijndaelManaged ();
 		
 		byte[] key, iv;
-		GenerateKeyFromPassword (password, encryptor.KeySize, out key, encryptor.BlockSize, out iv);
-		encryptor.Key = key;
-		encryptor.IV = iv;
+		GenerateKeyFromPassword (password, decryptor.KeySize, out key, decryptor.BlockSize, out iv);
+		decryptor.Key = key;
+		decryptor.IV = iv;
 
-		ICryptoTransform decTransform = encryptor.CreateDecryptor ();
+		ICryptoTransform decTransform = decryptor.CreateDecryptor ();
 		// Bytes that were not produced by EncryptBytes, or that were altered, usually fail the
 		// padding check and throw CryptographicException.
 		byte[] resultBytes = decTransform.TransformFinalBlock (strBytes, 0, strBytes.Length);

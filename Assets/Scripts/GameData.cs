@@ -45,9 +45,9 @@ public static class GameData {
 
 				
 		//データをシリアル化し、セーブします。
-		string xml = Json.Serialize(table);
-		Log.d(xml);
-		var bytes = StringToUTF8ByteArray(xml);
+		string json = Json.Serialize(table);
+		Log.d(json);
+		var bytes = StringToUTF8ByteArray(json);
 		bytes = ExternalCacheSystem.EncryptBytes(bytes);
 		ExternalCacheSystem.CacheSave("00", bytes, CacheType.dat);
     }
@@ -64,10 +64,10 @@ public static class GameData {
 		}
 		bytes = ExternalCacheSystem.DecryptBytes(bytes);
 
-		string xml = UTF8ByteArrayToString(bytes);
-		Log.d (xml);
+		string json = UTF8ByteArrayToString(bytes);
+		Log.d (json);
 
-		IDictionary root = (IDictionary) Json.Deserialize(xml);
+		IDictionary root = (IDictionary) Json.Deserialize(json);
 		
 		//デッキ情報の取得
 		IList decklist = root["mDeckIdList"] as IList;
@@ -129,15 +129,13 @@ public static class GameData {
 
     public static string UTF8ByteArrayToString(Byte[] characters)
     {
-        string constructedString = System.Text.Encoding.UTF8.GetString(characters);
-        return constructedString;
+        return System.Text.Encoding.UTF8.GetString(characters);
     }
 
    
-    public static byte[] StringToUTF8ByteArray(string pXmlString)
+    public static byte[] StringToUTF8ByteArray(string pJsonString)
     {
-        byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(pXmlString);
-        return byteArray;
+        return System.Text.Encoding.UTF8.GetBytes(pJsonString);
     }
 
 	public static void SetCompleteSummon() {

@@ -59,16 +59,16 @@ public class HelpViewController : MonoBehaviour {
 			}
 			
 			//チュートリアルを再生
-			GameObject objj = Instantiate( baseButtonPrefab ) as GameObject;
-			objj.name = "TutorialButton";
-			objj.transform.parent = gameObject.transform;
-			objj.transform.localPosition = new Vector3( 0, mBtnTop - ( mCellHeight * mHelpList.Count ), -1f);
-			objj.transform.localScale = Vector3.one;
-			objj.GetComponentInChildren<UILabel>().text = "TUTORIAL";
-			objj.GetComponentInChildren<UILabel>().gameObject.transform.localScale = new Vector3(25f, 25f, 1f);
-			objj.GetComponent<UIButtonMessage>().target = gameObject;
-			objj.GetComponent<UIButtonMessage>().functionName = "OnTutorialButton";
-			Buttons.Add( objj );
+			GameObject tutorialButton = Instantiate( baseButtonPrefab ) as GameObject;
+			tutorialButton.name = "TutorialButton";
+			tutorialButton.transform.parent = gameObject.transform;
+			tutorialButton.transform.localPosition = new Vector3( 0, mBtnTop - ( mCellHeight * mHelpList.Count ), -1f);
+			tutorialButton.transform.localScale = Vector3.one;
+			tutorialButton.GetComponentInChildren<UILabel>().text = "TUTORIAL";
+			tutorialButton.GetComponentInChildren<UILabel>().gameObject.transform.localScale = new Vector3(25f, 25f, 1f);
+			tutorialButton.GetComponent<UIButtonMessage>().target = gameObject;
+			tutorialButton.GetComponent<UIButtonMessage>().functionName = "OnTutorialButton";
+			Buttons.Add( tutorialButton );
 
 			GameObject backButton = GameObject.Find("BackButton");
 			backButton.GetComponent<UIButtonMessage>().target = gameObject;

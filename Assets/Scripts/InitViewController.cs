@@ -68,7 +68,7 @@ public class InitViewController : MonoBehaviour {
 		
 	}
 	
-	private float FadeLogo( int _in)//_inに0か1か渡す
+	private float FadeLogo( int _logoIndex)//_logoIndexに0か1か渡す
 	{
 
 			CurrentScreenOverlayColor += DeltaColor;
@@ -86,7 +86,7 @@ public class InitViewController : MonoBehaviour {
 			}
 
 	 	
-		switch(_in)		{
+		switch(_logoIndex)		{
 
 			case 0:
 				m_Logos[0].GetComponent<UISprite>().color = new Color(1f,1f,1f,CurrentScreenOverlayColor.a);

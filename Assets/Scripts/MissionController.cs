@@ -40,33 +40,33 @@ public class MissionController : CommonController {
         }
     }
 
-    GameObject panel(string name)
+    GameObject createPanel(string name)
     {
-        GameObject Panel = createObject(name, "Mission/" + name, this.MainPanel);
-        Panel.SetActive(true);
-        GameManager.Instance.SetAnchorCamera(Panel);
+        GameObject panel = createObject(name, "Mission/" + name, this.MainPanel);
+        panel.SetActive(true);
+        GameManager.Instance.SetAnchorCamera(panel);
         SetActiveCommon(true);
-        return Panel;
+        return panel;
     }
 
     void index()
     {
         SystemData.Instance.p_isMission = false;
-        MissionViewController view = panel("MissionIndexPanel").GetComponentInChildren<MissionViewController>();
+        MissionViewController view = createPanel("MissionIndexPanel").GetComponentInChildren<MissionViewController>();
         view.buttonDesigner = this.button;
         view.Init();
     }
 
     void select(string param)
     {
-        MissionSelectViewController view = panel("MissionSelectPanel").GetComponentInChildren<MissionSelectViewController>();
+        MissionSelectViewController view = createPanel("MissionSelectPanel").GetComponentInChildren<MissionSelectViewController>();
         view.buttonDesigner = this.button;
         view.Init(param);
     }
 
     void top(string param)
     {
-        MissionTopViewController view = panel("MissionTopPanel").GetComponentInChildren<MissionTopViewController>();
+        MissionTopViewController view = createPanel("MissionTopPanel").GetComponentInChildren<MissionTopViewController>();
         view.buttonDesigner = this.button;
         view.Init(param);
     }
@@ -76,7 +76,7 @@ public class MissionController : CommonController {
         // Battle retry/retire and the team screen's back and BATTLE come back to this mission.
         SystemData.Instance.p_MissionID = param;
         SystemData.Instance.p_isMission = true;
-        MissionStartViewController view = panel("MissionStartPanel").GetComponentInChildren<MissionStartViewController>();
+        MissionStartViewController view = createPanel("MissionStartPanel").GetComponentInChildren<MissionStartViewController>();
         view.buttonDesigner = this.button;
         view.Init(param);
     }

@@ -103,18 +103,18 @@ public class MissionStartViewController : MonoBehaviour
 
 		mMainDeckList = new GameObject[3];
 		mDigimonMainHaveList = SystemData.Instance.p_DeckData.GetMainDeckData(); //所持情報取得
-		for(int i1 = 0; i1 < mMainDeckList.Length; i1++) {
-			mMainDeckList[i1] = GameObject.Find("main_"+i1);
+		for(int i = 0; i < mMainDeckList.Length; i++) {
+			mMainDeckList[i] = GameObject.Find("main_"+i);
 
-			if(mDigimonMainHaveList[i1] != null) {
-				GameManager.Instance.ChangeMainIconSprite(mMainDeckList[i1], mDigimonMainHaveList[i1].mId, mDigimonMainHaveList[i1].mContribution); //IDとコントリビューション
+			if(mDigimonMainHaveList[i] != null) {
+				GameManager.Instance.ChangeMainIconSprite(mMainDeckList[i], mDigimonMainHaveList[i].mId, mDigimonMainHaveList[i].mContribution); //IDとコントリビューション
 			} else {
-				if(i1 == 0) {
-					mMainDeckList[i1].GetComponentInChildren<UISprite>().spriteName = "Icon_Null_Red_120";
-				} else if(i1 == 1) {
-					mMainDeckList[i1].GetComponentInChildren<UISprite>().spriteName = "Icon_Null_Blue_120";
-				} else if(i1 == 2) {
-					mMainDeckList[i1].GetComponentInChildren<UISprite>().spriteName = "Icon_Null_Green_120";
+				if(i == 0) {
+					mMainDeckList[i].GetComponentInChildren<UISprite>().spriteName = "Icon_Null_Red_120";
+				} else if(i == 1) {
+					mMainDeckList[i].GetComponentInChildren<UISprite>().spriteName = "Icon_Null_Blue_120";
+				} else if(i == 2) {
+					mMainDeckList[i].GetComponentInChildren<UISprite>().spriteName = "Icon_Null_Green_120";
 				}
 			}
 		}

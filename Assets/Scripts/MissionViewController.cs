@@ -34,8 +34,8 @@ public class MissionViewController : MonoBehaviour {
 			isClear = true;
 		}else{
 			missionId = SystemData.Instance.p_PlayerMission;
-			MissionData mData = DataBase.GetMissionData(missionId.ToString());
-			stageId = int.Parse(mData.mStageId);
+			MissionData missionData = DataBase.GetMissionData(missionId.ToString());
+			stageId = int.Parse(missionData.mStageId);
 		}
 
 		CustomTransform.SetDraggablePanelSize(mDragPanel);
@@ -75,16 +75,16 @@ public class MissionViewController : MonoBehaviour {
 		}
 		
 		// ソートされてしまうので番号をふって昇順に格納する
-		int digi = 0;
+		int order = 0;
 		for (int i = tmpBtns.Count-1; i >=0; i--)
 		{
-			tmpBtns[i].name = digi.ToString("D3") + tmpBtns[i].name;
+			tmpBtns[i].name = order.ToString("D3") + tmpBtns[i].name;
 
 			Destroy(tmpBtns[i].GetComponent<UIPanel>());
 			CustomTransform.setTranslateObject(this.UIGrid, tmpBtns[i]);
 			Buttons.Add(tmpBtns[i]);
 
-			digi++;
+			order++;
 		}
 
 		//バックボタン

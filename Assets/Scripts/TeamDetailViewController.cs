@@ -73,8 +73,8 @@ public class TeamDetailViewController : MonoBehaviour
             mDetailAttributeIcon.GetComponent<UISprite>().spriteName = "Object_Nature";
         }
 
-        Dictionary<string, int> temp = new Dictionary<string, int>(SystemData.Instance.p_HaveData.GetmHaveCountDictionary());
-        int num = temp[mDigimonData.mId];
+        Dictionary<string, int> haveCounts = new Dictionary<string, int>(SystemData.Instance.p_HaveData.GetmHaveCountDictionary());
+        int num = haveCounts[mDigimonData.mId];
 		
 		foreach(DigimonData digimon in SystemData.Instance.p_DeckData.GetAllDeckData())
 		{
@@ -138,10 +138,10 @@ public class TeamDetailViewController : MonoBehaviour
             }
         }
 
-        GameObject DFButton = GameObject.Find("BackButton");
-        DFButton.GetComponent<UIButtonMessage>().target = this.gameObject;
-        DFButton.GetComponent<UIButtonMessage>().functionName = "OnBackButton";
-        Buttons.Add(DFButton);
+        GameObject backButton = GameObject.Find("BackButton");
+        backButton.GetComponent<UIButtonMessage>().target = this.gameObject;
+        backButton.GetComponent<UIButtonMessage>().functionName = "OnBackButton";
+        Buttons.Add(backButton);
 
         JogDialTest.sInputflag = false;
         JogDialTest.sArrayIndex = SystemData.Instance.GetLastIndex();

@@ -58,20 +58,20 @@ public class TeamDigifusionViewController : MonoBehaviour {
                 button.transform.FindChild("AtkLabel").GetComponent<UILabel>().text = fusion.atk.ToString();
 
                 GameObject mat = button.transform.FindChild("DFmat").gameObject;
-                var digivolution = (GameObject)Instantiate(iconPrefab);
-                CustomTransform.setTranslateObject(mat, digivolution);
+                var digimonIcon = (GameObject)Instantiate(iconPrefab);
+                CustomTransform.setTranslateObject(mat, digimonIcon);
 
                 DigimonData currentdata = DataBase.GetDigimonData(digimonId);
-                GameManager.Instance.ChangeSubIconSprite(digivolution, currentdata.mId, currentdata.mContribution);
+                GameManager.Instance.ChangeSubIconSprite(digimonIcon, currentdata.mId, currentdata.mContribution);
 
                 
                 for(int i = 0; i < fusion.mMaterialList.Count; i++)
                 {
-                    var mmat = (GameObject)Instantiate(iconPrefab);
-                    CustomTransform.setTranslateObject(mat, mmat);
-                    CustomTransform.addPositionX(mmat, (i+1)*mmat.transform.localScale.x, true);
+                    var materialIcon = (GameObject)Instantiate(iconPrefab);
+                    CustomTransform.setTranslateObject(mat, materialIcon);
+                    CustomTransform.addPositionX(materialIcon, (i+1)*materialIcon.transform.localScale.x, true);
                     DigimonData matdata = DataBase.GetDigimonData(fusion.mMaterialList[i]);
-                    GameManager.Instance.ChangeSubIconSprite(mmat, matdata.mId, matdata.mContribution);
+                    GameManager.Instance.ChangeSubIconSprite(materialIcon, matdata.mId, matdata.mContribution);
 
                 }
 

@@ -158,11 +158,11 @@ public class TeamSelectViewController : MonoBehaviour {
             {
                 JogDialTest.sArrayIndex = Buttons.IndexOf(obj);
             }
-            StartCoroutine(MoveMission(Buttons[JogDialTest.sArrayIndex].name.Substring(3, 6)));
+            StartCoroutine(MoveDetail(Buttons[JogDialTest.sArrayIndex].name.Substring(3, 6)));
         }
     }
 
-    IEnumerator MoveMission(string digimonId)
+    IEnumerator MoveDetail(string digimonId)
     {
 
         yield return new WaitForSeconds(0.5f);
@@ -284,25 +284,25 @@ public class TeamSelectViewController : MonoBehaviour {
                 nextSortType = SORT_TYPE.HP;
                 break;
         }
-        List<DigimonData> TmpHaveList = new List<DigimonData>();
+        List<DigimonData> selectableList = new List<DigimonData>();
         if (SystemData.Instance.p_SelectDeckIndex < 3)
         {
             foreach (DigimonData hdata in tmpHaveList)
             {
                 if(hdata.mContribution == SystemData.Instance.p_SelectDeckIndex && SystemData.Instance.p_SummonData.Contains(hdata.mId))
                 {
-                    TmpHaveList.Add(hdata);
+                    selectableList.Add(hdata);
                 }
             }
         }
         else
         {
-            TmpHaveList = tmpHaveList;
+            selectableList = tmpHaveList;
         }
 
         foreach (DigimonData deckdata in deckList)
         {
-            foreach (DigimonData haveData in TmpHaveList)
+            foreach (DigimonData haveData in selectableList)
             {
                 if (haveData != null && deckdata != null && deckdata.mId == haveData.mId)
                 {
@@ -312,7 +312,7 @@ public class TeamSelectViewController : MonoBehaviour {
             }
         }
 
-        mDigimonHaveList = TmpHaveList;
+        mDigimonHaveList = selectableList;
 
         Log.d("mDigimonHaveList.Count " + mDigimonHaveList.Count);
 

@@ -337,9 +337,9 @@ public class WinViewController : MonoBehaviour
 					if (levelUpCount > 0) {
 						NextEXPLabel.GetComponent<UILabel> ().text = "" + 0;
 						isLevelUpPanel = true;
-						GameObject LevelUpPanel = (GameObject)Instantiate (this.LevelUpPanel);
-						CustomTransform.setTranslateObject (this.transform.parent.transform.parent.gameObject, LevelUpPanel);
-						LevelUpPanel.GetComponentInChildren<LevelUpViewController> ().Init (this, level, level);
+						GameObject levelUpPanel = (GameObject)Instantiate (LevelUpPanel);
+						CustomTransform.setTranslateObject (this.transform.parent.transform.parent.gameObject, levelUpPanel);
+						levelUpPanel.GetComponentInChildren<LevelUpViewController> ().Init (this, level, level);
 						
 						SoundManager.Instance.PlaySE (SoundData.SE_SUCCESS);
 						

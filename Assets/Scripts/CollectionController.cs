@@ -1,5 +1,5 @@
 /*
- * Drives the collection scene in the same way: after init sets NORMAL, the next Update calls the
+ * Drives the collection scene: after init sets NORMAL, the next Update calls the
  * method named by SceneManager's current parts once and then waits. init also wires the footer
  * button in the common panel to send SendButtonEvent to itself. index and detail each create their
  * panel under the main panel and give the footer button to the panel's view controller before

@@ -153,10 +153,10 @@ public class CommonController : MonoBehaviour {
         //Transformを獲得
         Transform t = PrefabObj.transform;
 		
-        // TransformのPosition情報を取得する。
-        float x = t.localPosition.x;
         // Local position and scale are saved before parenting and written back after, because
         // assigning a parent keeps the world transform and would change the local values.
+        // TransformのPosition情報を取得する。
+        float x = t.localPosition.x;
         float y = t.localPosition.y;
         float z = t.localPosition.z;
         float sx = t.localScale.x;

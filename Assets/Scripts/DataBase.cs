@@ -87,11 +87,11 @@ public class DataBase : MonoBehaviour
         // 一行ずつ読み込む
         var _line = reader.ReadLine ();
         // ","で区切ってリストに格納
+        // ","[0] yields the char ',' so Split uses the char overload; the resulting array is
+        // passed unchanged, and its length depends on how many commas the row has.
         var _strArray = _line.Split (","[0]);
         // 取得したレコードを保持して格納
         var _DigimonData = new DigimonData (_strArray);
-        // ","[0] yields the char ',' so Split uses the char overload; the resulting array is
-        // passed unchanged, and its length depends on how many commas the row has.
         cDigimonDataList.Add (_DigimonData);
       }
       // Closing only releases the in-memory reader; the returned list does not depend on it.

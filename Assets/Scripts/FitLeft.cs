@@ -7,10 +7,6 @@ public class FitLeft : MonoBehaviour
 { 
     float width;
  
-    public FitLeft() 
-    { 
-    } 
-
     void Start(){
         // A screen width of 960 gives (960 - 640) / 2 = 160.
         width = (Const.SCREEN_WIDTH - 640) / 2;

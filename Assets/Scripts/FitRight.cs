@@ -7,10 +7,6 @@ public class FitRight : MonoBehaviour
 { 
     float width;
  
-    public FitRight() 
-    { 
-    } 
-
     void Start(){
         // A screen width of 960 gives (960 - 640) / 2 = 160.
         width = (Const.SCREEN_WIDTH - 640) / 2;

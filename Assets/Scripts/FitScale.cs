@@ -8,10 +8,6 @@ public class FitScale : MonoBehaviour
 { 
     float scale;
  
-    public FitScale() 
-    { 
-    } 
-
     void Start(){
         // The 960f literal keeps this a float division, so a height of 1136 gives about 1.18.
         scale = Const.SCREEN_HEIGHT / 960f;

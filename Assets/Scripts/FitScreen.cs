@@ -9,10 +9,6 @@ public class FitScreen : MonoBehaviour
     float width;
     float height;
  
-    public FitScreen() 
-    { 
-    } 
-
     void Start(){
         width = Const.SCREEN_WIDTH;
         height = Const.SCREEN_HEIGHT;

@@ -8,10 +8,6 @@ public class FitScreenWidth : MonoBehaviour
 { 
     float width;
  
-    public FitScreenWidth() 
-    { 
-    } 
-
     void Start(){
         width = Const.SCREEN_WIDTH;
         transform.localScale = new Vector3(width,transform.localScale.y,1);

@@ -22,9 +22,6 @@ public class VolumeSlider : MonoBehaviour {
     public Color OffColor;
     public GameObject OffIcon;
 
-    public VolumeSlider(){
-    }
-
 	void Start () {
         // Collects one UILabel per child of volLabels, in child order, which OnLabelColor's
         // indices follow.
